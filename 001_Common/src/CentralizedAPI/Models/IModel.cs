@@ -1,0 +1,7 @@
+namespace CentralizedAPI.Models
+{
+    interface IModel
+    {
+        int Id { get; set; }
+    }
+}

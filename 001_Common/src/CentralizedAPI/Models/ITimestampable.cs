@@ -1,0 +1,10 @@
+using System;
+
+namespace CentralizedAPI.Models
+{
+    interface ITimestampable
+    {
+        DateTime CreatedAt { get; set; }
+        DateTime UpdatedAt { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CentralizedAPI.Requests
+{
+    public class ChangeSessionCommentRequest
+    {
+        public string Comment { get; set; } = "";
+    }
+}

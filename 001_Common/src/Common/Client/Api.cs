@@ -1,0 +1,14 @@
+using System.Net.Sockets;
+using System.Security.Authentication;
+
+namespace Common.Client {
+	/// <summary>
+	/// Holds the base address of the HTTP API used by the client.
+	/// </summary>
+	public static class Api {
+
+		public static readonly string BaseUrl = "https://api.vendor.example";
+
+	}
+
+}

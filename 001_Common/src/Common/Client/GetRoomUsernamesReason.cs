@@ -1,0 +1,8 @@
+namespace Common.Client
+{
+    public enum GetRoomUsernamesReason : byte
+    {
+        UsernameAlreadyUsed = 1,
+        UpdateRoomUserList,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Client.Interfaces
+{
+    public interface IKeyMapping
+    {
+        string KeyCodeToUnicode(WindowsKeys key);
+    }
+}

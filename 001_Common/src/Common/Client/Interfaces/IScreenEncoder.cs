@@ -1,0 +1,10 @@
+using System;
+
+namespace Common.Client.Interfaces
+{
+    public interface IScreenEncoder<TImage> : IDisposable
+    {
+        int Encode(TImage screenshot, long timestamp);
+        int Encode(byte[] argb, int width, int height, long timestamp);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Client.Interfaces
+{
+    public interface IUploadDownloadInfo
+    {
+        public long NbBytesUploaded { get; }
+        public long NbBytesDownloaded { get; }
+    }
+}

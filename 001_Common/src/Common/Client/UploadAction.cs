@@ -1,0 +1,8 @@
+namespace Common.Client
+{
+    public enum UploadAction : byte
+    {
+        Send = 1,
+        Cancel
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Client
+{
+    public enum VideoRecordingState
+    {
+        NotRecording,
+        Paused,
+        GoingToRecord,
+        Recording
+    }
+}
