@@ -7,7 +7,7 @@ namespace Common.Client {
 	/// </summary>
 	public static class Api {
 
-		public static readonly string BaseUrl = "https://api.vendor.example";
+		public static readonly string BaseUrl = System.Configuration.ConfigurationManager.AppSettings["Api.BaseUrl"] ?? "https://api.vendor.example";
 
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Common.Client.Json;
 using log4net;
 
 namespace Common.Client {
@@ -35,6 +34,8 @@ namespace Common.Client {
 		private static readonly ILog log = LogManager.GetLogger("Product");
 		private static readonly string RemoteSupportVersionTextFilePath = Path.Combine(Environment.CurrentDirectory, "RemoteSupport-version.txt");
 
+		private static readonly string DownloadsHost = System.Configuration.ConfigurationManager.AppSettings["Product.DownloadsHost"] ?? "downloads.vendor.example";
+
 		public static readonly string CentralizedApiUrl = "api.vendor.example";
 		public static readonly string DefaultUrlBuyNow = "https://shop.vendor.example/pricing/remote-support";
 		public static string UrlBuyNow = DefaultUrlBuyNow;
@@ -45,7 +46,7 @@ namespace Common.Client {
 
 		public static string LatestVersionAvailable {
 			get {
-				Uri latestVersionUri = new Uri(Protocol + "downloads.vendor.example/remotesupportv3/RemoteSupport-version.txt");
+				Uri latestVersionUri = new Uri(Protocol + DownloadsHost + "/remotesupportv3/RemoteSupport-version.txt");
 				try {
 					using (var httpClient = new System.Net.Http.HttpClient()) {
 						httpClient.Timeout = TimeSpan.FromSeconds(20);
@@ -61,7 +62,7 @@ namespace Common.Client {
 
 		public static string DownloadUrl {
 			get {
-				return Protocol + "downloads.vendor.example/remotesupportv3/RemoteSupport.exe";
+				return Protocol + DownloadsHost + "/remotesupportv3/RemoteSupport.exe";
 			}
 		}
 

@@ -97,7 +97,7 @@ namespace Common.Client.Models
                     // Without a registryHelper the result stays the brace-free inner text.
                     if (registryHelper != null)
                     {
-                        result = registryHelper.RegRead(paramParts[1], paramParts[2]).ToString();
+                        result = registryHelper.RegRead(paramParts[1], paramParts[2], "").ToString();
                     }
                     break;
                 case SpecialParamType.FileVersion: // Ex : "{FileVersion | /path/file.exe}"
