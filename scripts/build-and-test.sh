@@ -1,0 +1,11 @@
+#!/usr/bin/env bash
+# Builds everything, prepares the stand-ins, and runs all tests against them.
+source "$(dirname "${BASH_SOURCE[0]}")/lib.sh"
+
+install_packages
+prepare_certificates
+build_all
+start_server
+trap stop_server EXIT
+export PATH="$ROOT/stubs/bin:$PATH"
+xvfb-run -a dotnet test "$ROOT/tests/RemoteSupport.Tests.csproj" -nologo --no-build
