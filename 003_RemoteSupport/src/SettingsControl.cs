@@ -111,11 +111,11 @@ namespace RemoteSupport
             this.HighlightMenu();
         }
 
-        private void Display(Control control)
+        private void Display(System.Windows.Forms.Control control)
         {
             // Column 0 holds the menu and column 1 the separator label, so cell (2,0) is the only
             // slot for the active settings panel.
-            Control current = this.tableLayoutPanelMain.GetControlFromPosition(2, 0);
+            System.Windows.Forms.Control current = this.tableLayoutPanelMain.GetControlFromPosition(2, 0);
             // The panel is swapped only when its type changes, so clicking the active tab again
             // keeps the panel already shown and its state.
             if (current == null || (current != null && !current.GetType().Equals(control.GetType())))
@@ -132,7 +132,7 @@ namespace RemoteSupport
 
         private void HighlightMenu()
         {
-            foreach (Control btn in this.flowLayoutPanelMenu.Controls)
+            foreach (System.Windows.Forms.Control btn in this.flowLayoutPanelMenu.Controls)
                 btn.ForeColor = ArgbColor.Grey.ToWindowsColor();
 
             this.currentTab.ForeColor = ArgbColor.MainColor.ToWindowsColor();

@@ -1,10 +1,8 @@
 using Common.Client;
-using Common.Client.Extensions;
 using Common.Client.Models;
 using Common.Client.Settings;
 using Common.Client.Windows.Extensions;
 using Common.Client.Windows.Helpers;
-using Controls.ControlManager;
 using log4net;
 using System;
 using System.Drawing;
