@@ -1,0 +1,20 @@
+#!/usr/bin/env bash
+# Starts the program from its output folder (its working folder), with the stand-in server,
+# under Xvfb when there is no display. Arguments pass through (/lite, /id X /password Y, ...).
+source "$(dirname "${BASH_SOURCE[0]}")/lib.sh"
+
+install_packages
+prepare_certificates
+if [ -f "$ROOT/stubs/server/StandInServer.csproj" ]; then
+	build_all
+	start_server || echo "continuing without the stand-in server" >&2
+else
+	dotnet build "$ROOT/RemoteSupport.sln" -nologo -v q
+fi
+export PATH="$ROOT/stubs/bin:$PATH"
+cd "$OUT"
+if [ -z "${DISPLAY:-}" ]; then
+	exec xvfb-run -a mono RemoteSupport.exe "$@"
+else
+	exec mono RemoteSupport.exe "$@"
+fi
