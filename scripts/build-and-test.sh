@@ -5,7 +5,7 @@ source "$(dirname "${BASH_SOURCE[0]}")/lib.sh"
 install_packages
 prepare_certificates
 build_all
-start_server
+start_server --test-routes
 trap stop_server EXIT
 export PATH="$ROOT/stubs/bin:$PATH"
 xvfb-run -a dotnet test "$ROOT/tests/RemoteSupport.Tests.csproj" -nologo --no-build

@@ -51,10 +51,11 @@ server_running() {
 	(exec 3<>/dev/tcp/127.0.0.1/$API_PORT) 2>/dev/null
 }
 
+# Arguments go to the server (build-and-test passes --test-routes).
 start_server() {
 	if server_running; then return 0; fi
 	mkdir -p "$STATE"
-	nohup dotnet "$SERVER_DLL" --certificate "$STATE/certs/localhost.pfx" > "$STATE/server.log" 2>&1 &
+	nohup dotnet "$SERVER_DLL" --certificate "$STATE/certs/localhost.pfx" "$@" > "$STATE/server.log" 2>&1 &
 	echo $! > "$STATE/server.pid"
 	for _ in $(seq 1 100); do
 		if server_running; then return 0; fi
