@@ -29,7 +29,7 @@ namespace RemoteSupport.Tests.Relay {
 			Network.Connect();
 		}
 
-		public static string NewRoom() => new Random().Next(100000000, 999999999).ToString();
+		public static string NewRoom() => Guid.NewGuid().ToString("N").Substring(0, 9);
 
 		public void ProcessMessage(GenericMessage message) {
 			if (message is ValidatePasswordMessage check && !check.isValidationAnswer) {
