@@ -16,16 +16,18 @@ namespace Common.Client.Windows.Helpers
         }
 
         /// <summary>
-        /// Creates and starts the system service; the setting is turned on only once it runs.
+        /// Turns the setting on, then creates and starts the system service; false when the
+        /// service helper reports a failure. Where exit codes are cut to 8 bits (Linux), a service
+        /// created before reports one (1073 reaches it as 49) even though it is started.
         /// </summary>
         public static bool Enable()
         {
+            GlobalSettings.Unattended.Enable = true;
             if (!ServiceHelper.StartSystemService())
             {
-                log.Error("Cannot enable unattended access: the system service did not start");
+                log.Error("The system service reported a failure while enabling unattended access");
                 return false;
             }
-            GlobalSettings.Unattended.Enable = true;
             return true;
         }
 
