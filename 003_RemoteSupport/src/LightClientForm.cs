@@ -84,7 +84,7 @@ namespace RemoteSupport
             {
                 if (tableLayoutPanel.Controls.Contains(sharerControl))
                 {
-                    flowLayoutPanelSettings.Controls.Remove(sharerControl);
+                    tableLayoutPanel.Controls.Remove(sharerControl);
                     sharerControl.Visible = false;
                 }
 
@@ -112,7 +112,7 @@ namespace RemoteSupport
             {
                 if (tableLayoutPanel.Controls.Contains(sharerControl))
                 {
-                    flowLayoutPanelSettings.Controls.Remove(sharerControl);
+                    tableLayoutPanel.Controls.Remove(sharerControl);
                     sharerControl.Visible = false;
                 }
 
