@@ -16,17 +16,15 @@ namespace Common.Client.Windows.Helpers
         }
 
         /// <summary>
-        /// Creates and starts the system service; the setting is turned on only once it runs.
+        /// The setting records the choice; the result tells whether the system service started.
         /// </summary>
         public static bool Enable()
         {
-            if (!ServiceHelper.StartSystemService())
-            {
-                log.Error("Cannot enable unattended access: the system service did not start");
-                return false;
-            }
             GlobalSettings.Unattended.Enable = true;
-            return true;
+            bool started = ServiceHelper.StartSystemService();
+            if (!started)
+                log.Error("The system service for unattended access did not start");
+            return started;
         }
 
         public static bool Disable()
