@@ -1,5 +1,6 @@
 using Common.Client.Settings;
 using Common.Client.Windows.Helpers;
+using System.IO;
 using Xunit;
 
 namespace RemoteSupport.Tests.Program
@@ -11,6 +12,16 @@ namespace RemoteSupport.Tests.Program
     [Collection("Program")]
     public class ConfigurationTests : ProgramTestBase
     {
+        // The service stand-ins keep each service in a file of the working folder.
+        private readonly string registry = Path.Combine("settings", "services");
+
+        public ConfigurationTests()
+        {
+            if (Directory.Exists(registry)) Directory.Delete(registry, true);
+        }
+
+        private string ServiceState => File.ReadAllText(Path.Combine(registry, "RemoteSupportSystem-Service"));
+
         [Fact]
         public void ConfigurationSwitchesSetThePasswordStartTheServiceAndTurnOnWakeOnLan()
         {
@@ -20,6 +31,7 @@ namespace RemoteSupport.Tests.Program
 
                 Assert.Equal("s3cret", GlobalSettings.Unattended.Password);
                 Assert.True(UnattendedServiceHelper.IsEnabled);
+                Assert.Contains("state=RUNNING", ServiceState);
                 Assert.True(GlobalSettings.Unattended.IsWakeOnLanEnabled);
             }
             finally
@@ -36,6 +48,7 @@ namespace RemoteSupport.Tests.Program
 
             Assert.Equal(1, global::RemoteSupport.Program.Main(new[] { "/enable-unattended" }));
             Assert.False(UnattendedServiceHelper.IsEnabled);
+            Assert.False(Directory.Exists(registry));
         }
 
         [Fact]
@@ -43,9 +56,11 @@ namespace RemoteSupport.Tests.Program
         {
             Assert.True(UnattendedServiceHelper.Enable());
             Assert.True(UnattendedServiceHelper.IsEnabled);
+            Assert.Contains("state=RUNNING", ServiceState);
 
             Assert.True(UnattendedServiceHelper.Disable());
             Assert.False(UnattendedServiceHelper.IsEnabled);
+            Assert.Contains("state=STOPPED", ServiceState);
         }
     }
 }

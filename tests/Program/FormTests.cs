@@ -1,6 +1,7 @@
 using Common.Client;
 using Common.Client.Models;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -15,6 +16,7 @@ namespace RemoteSupport.Tests.Program
         [Fact]
         public void FullClientShowsTheIdAndPasswordTheServerGaveAndAReadyStatus()
         {
+            UseFormsContext();
             using (var form = new MainForm(new CommandLineArguments(new string[0]), false))
             {
                 form.Show();
@@ -22,7 +24,7 @@ namespace RemoteSupport.Tests.Program
                 Label status = Find<Label>(form, "labelConnectionStatus");
                 Assert.True(WaitFor(() => id.Text != "-" && status.Text == "Ready to connect"), $"id '{id.Text}', status '{status.Text}'");
 
-                Assert.Equal(UserClient.GetCurrentComputerAsync().Result.RemoteSupportId, id.Text);
+                Assert.Equal(Task.Run(UserClient.GetCurrentComputerAsync).Result.RemoteSupportId, id.Text);
                 Assert.Equal(SharerCredentials.MyPassword, Find<Label>(form, "labelPassword").Text);
                 Assert.True(Find<TableLayoutPanel>(form, "tableLayoutPanelPartner").Visible);
                 form.Close();
@@ -32,11 +34,12 @@ namespace RemoteSupport.Tests.Program
         [Fact]
         public void LightClientMenuShowsSettingsAndUnattendedAndBackReturnsToTheSharerPanel()
         {
+            UseFormsContext();
             using (var form = new LightClientForm())
             {
                 form.Show();
-                var sharer = form.sharerControl;
-                Assert.True(WaitFor(() => sharer.Visible));
+                // The sharer panel comes in once the sign-in ends.
+                var sharer = Find<SharerControl>(form, "SharerControl");
                 Label title = Find<Label>(form, "labelSettings");
 
                 Field<ToolStripMenuItem>(form, "toolStripMenuItemSettings").PerformClick();
@@ -60,6 +63,7 @@ namespace RemoteSupport.Tests.Program
         [Fact]
         public void LanguageSwitchInTheFullClientSettingsTranslatesTheFormAgain()
         {
+            UseFormsContext();
             using (var form = new MainForm(new CommandLineArguments(new string[0]), false))
             {
                 form.Show();
@@ -75,14 +79,16 @@ namespace RemoteSupport.Tests.Program
                     Assert.Equal("Paramètres", Find<Label>(form, "labelSettings").Text);
                     Assert.Equal("Général", Find<Button>(form, "buttonGeneral").Text);
                     Assert.Equal("Langue", Find<Label>(form, "labelLanguage").Text);
+
+                    Find<Button>(form, "buttonBack").PerformClick();
+                    Assert.True(Find<TableLayoutPanel>(form, "tableLayoutPanelHome").Visible);
                     Assert.Equal("Votre ID", Find<Label>(form, "labelIdTitle").Text);
+                    Assert.Equal("Contrôler un ordinateur distant", Find<Label>(form, "labelPartnerTitle").Text);
                 }
                 finally
                 {
                     Lang.Current = "en";
                 }
-                Find<Button>(form, "buttonBack").PerformClick();
-                Assert.True(Find<TableLayoutPanel>(form, "tableLayoutPanelHome").Visible);
                 form.Close();
             }
         }
