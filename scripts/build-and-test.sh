@@ -5,6 +5,8 @@ source "$(dirname "${BASH_SOURCE[0]}")/lib.sh"
 install_packages
 prepare_certificates
 build_all
+# The tests need the server's test-only routes, so a server left by the start command is replaced.
+stop_server
 start_server --test-routes
 trap stop_server EXIT
 export PATH="$ROOT/stubs/bin:$PATH"

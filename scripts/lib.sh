@@ -26,7 +26,7 @@ prepare_certificates() {
 	local dir="$STATE/certs"
 	mkdir -p "$dir"
 	if [ ! -f "$dir/localhost.pfx" ]; then
-		openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=Remote Support Test CA" \
+		openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=Remote Support Test CA $(date +%s%N)" \
 			-keyout "$dir/ca.key" -out "$dir/ca.crt" 2>/dev/null
 		openssl req -newkey rsa:2048 -nodes -subj "/CN=localhost" \
 			-keyout "$dir/localhost.key" -out "$dir/localhost.csr" 2>/dev/null
@@ -69,5 +69,9 @@ stop_server() {
 	if [ -f "$STATE/server.pid" ]; then
 		kill "$(cat "$STATE/server.pid")" 2>/dev/null || true
 		rm -f "$STATE/server.pid"
+		for _ in $(seq 1 50); do
+			server_running || break
+			sleep 0.2
+		done
 	fi
 }
