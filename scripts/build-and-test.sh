@@ -10,4 +10,9 @@ stop_server
 start_server --test-routes
 trap stop_server EXIT
 export PATH="$ROOT/stubs/bin:$PATH"
-xvfb-run -a dotnet test "$ROOT/tests/RemoteSupport.Tests.csproj" -nologo --no-build
+set +e
+xvfb-run -a dotnet test "$ROOT/tests/RemoteSupport.Tests.csproj" -nologo --no-build | tee "$STATE/test.log"
+status=${PIPESTATUS[0]}
+# The plain closing line: counts from the runner's summary.
+sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\),.*/Tests: \2 passed, \1 failed/p' "$STATE/test.log" | tail -1
+exit "$status"
