@@ -52,6 +52,26 @@ namespace RemoteSupport.Tests.Program
         }
 
         [Fact]
+        public void ServiceUpdateSwitchRestartsTheServiceOnlyWhileUnattendedAccessIsOn()
+        {
+            try
+            {
+                UnattendedServiceHelper.Enable();
+                // Its exit code is not checked: the stand-in's "already exists" code reaches it cut to 8 bits.
+                global::RemoteSupport.Program.Main(new[] { "/update-unattended-service" });
+                Assert.Contains("state=RUNNING", ServiceState);
+
+                GlobalSettings.Unattended.Enable = false;
+                Assert.Equal(0, global::RemoteSupport.Program.Main(new[] { "/update-unattended-service" }));
+                Assert.Contains("state=STOPPED", ServiceState);
+            }
+            finally
+            {
+                UnattendedServiceHelper.Disable();
+            }
+        }
+
+        [Fact]
         public void UnattendedServiceHelperEnablesAndDisablesTheSystemService()
         {
             Assert.True(UnattendedServiceHelper.Enable());
