@@ -24,6 +24,11 @@ namespace RemoteSupport.Tests.Program
     [Collection("Program")]
     public class SettingsTests : ProgramTestBase
     {
+        public SettingsTests()
+        {
+            UseFormsContext();
+        }
+
         private static MainForm NewMainForm() => new MainForm(new CommandLineArguments(new string[0]), false);
 
         private static SettingsControl OpenSettings(MainForm form)
@@ -69,6 +74,8 @@ namespace RemoteSupport.Tests.Program
         [Fact]
         public void UnattendedNeedsAPasswordThenRunsTheServiceAndWakeOnLanReachesTheApi()
         {
+            // The service stand-ins keep each service in a file of the working folder.
+            if (Directory.Exists(Path.Combine("settings", "services"))) Directory.Delete(Path.Combine("settings", "services"), true);
             string service = Path.Combine("settings", "services", "RemoteSupportSystem-Service");
             string signatureKey = GlobalSettings.SignatureKey;
             using (var form = NewMainForm())

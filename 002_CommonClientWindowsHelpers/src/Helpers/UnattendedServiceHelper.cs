@@ -16,19 +16,15 @@ namespace Common.Client.Windows.Helpers
         }
 
         /// <summary>
-        /// Turns the setting on, then creates and starts the system service; false when the
-        /// service helper reports a failure. Where exit codes are cut to 8 bits (Linux), a service
-        /// created before reports one (1073 reaches it as 49) even though it is started.
+        /// The setting records the choice; the result tells whether the system service started.
         /// </summary>
         public static bool Enable()
         {
             GlobalSettings.Unattended.Enable = true;
-            if (!ServiceHelper.StartSystemService())
-            {
-                log.Error("The system service reported a failure while enabling unattended access");
-                return false;
-            }
-            return true;
+            bool started = ServiceHelper.StartSystemService();
+            if (!started)
+                log.Error("The system service for unattended access did not start");
+            return started;
         }
 
         public static bool Disable()
