@@ -166,9 +166,10 @@ namespace RemoteSupport
                 ExceptionResponse response = await UserClient.GetUserExistsResponseAsync(
                     textBoxUserName.Text, textBoxPassword.Text);
 
-                // A null response or any other type falls through to the wrong-password message
-                // and the reset view.
-                if (response != null && "UsernameAlreadyTaken".Equals(response.type))
+                // UsernameAlreadyTaken means the account exists, so the password was wrong: that
+                // takes the else branch. A null response (no such account) or any other type
+                // gives the no-account message.
+                if (response == null || !"UsernameAlreadyTaken".Equals(response.type))
                 {
                     MessageBox.Show(
                         Lang.Translate("V3", "NoAccountFound"),
