@@ -42,6 +42,9 @@ namespace RemoteSupport {
             this.buttonConnect = new RemoteSupport.Control.RoundButton();
             this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.toolStripMenuItemSettings = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemLogin = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemEdit = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemAdministration = new System.Windows.Forms.ToolStripMenuItem();
             this.backgroundWorkerGetUserInfo = new System.ComponentModel.BackgroundWorker();
             this.tableLayoutPanel.SuspendLayout();
             this.flowLayoutPanelConnectionStatus.SuspendLayout();
@@ -254,6 +257,10 @@ namespace RemoteSupport {
             this.contextMenuStrip.ImageScalingSize = new System.Drawing.Size(24, 24);
             this.contextMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripMenuItemSettings});
+            this.contextMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemLogin,
+            this.toolStripMenuItemEdit,
+            this.toolStripMenuItemAdministration});
             this.contextMenuStrip.Name = "contextMenuStrip";
             this.contextMenuStrip.RenderMode = System.Windows.Forms.ToolStripRenderMode.Professional;
             this.contextMenuStrip.ShowImageMargin = false;
@@ -265,6 +272,24 @@ namespace RemoteSupport {
             this.toolStripMenuItemSettings.Name = "toolStripMenuItemSettings";
             this.toolStripMenuItemSettings.Size = new System.Drawing.Size(146, 26);
             this.toolStripMenuItemSettings.Click += new System.EventHandler(this.toolStripMenuItemSettings_Click);
+            // 
+            // toolStripMenuItemLogin
+            // 
+            this.toolStripMenuItemLogin.Name = "toolStripMenuItemLogin";
+            this.toolStripMenuItemLogin.Size = new System.Drawing.Size(146, 26);
+            this.toolStripMenuItemLogin.Click += new System.EventHandler(this.toolStripMenuItemLogin_Click);
+            // 
+            // toolStripMenuItemEdit
+            // 
+            this.toolStripMenuItemEdit.Name = "toolStripMenuItemEdit";
+            this.toolStripMenuItemEdit.Size = new System.Drawing.Size(146, 26);
+            this.toolStripMenuItemEdit.Click += new System.EventHandler(this.toolStripMenuItemEdit_Click);
+            // 
+            // toolStripMenuItemAdministration
+            // 
+            this.toolStripMenuItemAdministration.Name = "toolStripMenuItemAdministration";
+            this.toolStripMenuItemAdministration.Size = new System.Drawing.Size(146, 26);
+            this.toolStripMenuItemAdministration.Click += new System.EventHandler(this.toolStripMenuItemAdministration_Click);
             // 
             // backgroundWorkerGetUserInfo
             // 
@@ -325,5 +350,8 @@ namespace RemoteSupport {
         private System.ComponentModel.BackgroundWorker backgroundWorkerGetUserInfo;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSettings;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemLogin;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemEdit;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemAdministration;
     }
 }

@@ -8,6 +8,7 @@ using Common.Client;
 using Common.Client.Models;
 using Common.Client.Windows.Extensions;
 using log4net;
+using RemoteSupport.Forms;
 using RemoteSupport.Helpers;
 using RemoteSupport.Interfaces;
 
@@ -75,6 +76,9 @@ namespace RemoteSupport
             labelPartnerPassword.Text = Lang.Translate("V3", "Password");
             buttonConnect.Text = Lang.Translate("V3", "Connect");
             toolStripMenuItemSettings.Text = Lang.Translate("V1", "Settings");
+            toolStripMenuItemLogin.Text = Lang.Translate("V3", "Login");
+            toolStripMenuItemEdit.Text = Lang.Translate("V3", "Edit");
+            toolStripMenuItemAdministration.Text = Lang.Translate("V3", "AdministrationConsole");
         }
 
         internal void RefreshColors(ArgbColor color)
@@ -89,6 +93,7 @@ namespace RemoteSupport
             sharerControl.RefreshColors(color);
 
             toolStripMenuItemSettings.ForeColor = color.ToWindowsColor();
+            toolStripMenuItemLogin.ForeColor = toolStripMenuItemEdit.ForeColor = toolStripMenuItemAdministration.ForeColor = color.ToWindowsColor();
         }
 
         internal void updateLogo(Image newLogo)
@@ -131,18 +136,19 @@ namespace RemoteSupport
             tableLayoutPanelHome.Visible = true;
         }
 
-        /// <summary>
-        /// Shows the login panel; it comes with the login issue.
-        /// </summary>
         internal void DisplayLoginControl(string username, string password)
         {
+            DisplayControl(new LoginControl(username, password), "V3", "Login");
         }
 
-        /// <summary>
-        /// Shows the password reset panel; it comes with the password reset issue.
-        /// </summary>
+        internal void DisplayRegisterControl(string username)
+        {
+            DisplayControl(new RegisterControl(username), "V3", "Register");
+        }
+
         internal void DisplayResetPasswordControl(string username)
         {
+            DisplayControl(new ResetPasswordControl(username), "V3", "ResetPassword");
         }
 
         /// <summary>
@@ -181,6 +187,10 @@ namespace RemoteSupport
 
         private void buttonSettings_Click(object sender, EventArgs e)
         {
+            // Login and Edit are offered while this machine is signed in only as its machine
+            // user, which has no e-mail address.
+            toolStripMenuItemLogin.Visible = string.IsNullOrEmpty(UserClient.userInfo?.UserName);
+            toolStripMenuItemEdit.Visible = UserClient.userInfo != null && string.IsNullOrEmpty(UserClient.userInfo.UserName);
             // Opens the menu just below the button, right edges aligned.
             contextMenuStrip.Show(buttonSettings.PointToScreen(new Point(buttonSettings.Width - contextMenuStrip.Width, buttonSettings.Height)));
         }
@@ -189,6 +199,21 @@ namespace RemoteSupport
         {
             if (!(contentControl is SettingsControl))
                 DisplayControl(new SettingsControl(), "V1", "Settings");
+        }
+
+        private void toolStripMenuItemLogin_Click(object sender, EventArgs e)
+        {
+            DisplayLoginControl("", "");
+        }
+
+        private void toolStripMenuItemEdit_Click(object sender, EventArgs e)
+        {
+            DisplayControl(new AnonymousEditControl(), "V3", "DisplayName");
+        }
+
+        private void toolStripMenuItemAdministration_Click(object sender, EventArgs e)
+        {
+            new AdministrationForm().Show(this);
         }
 
         private void buttonBack_Click(object sender, EventArgs e)
