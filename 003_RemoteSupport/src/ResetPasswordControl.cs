@@ -151,13 +151,14 @@ namespace RemoteSupport
             this.tableLayoutPanel.Margin = new Padding(0);
             this.tableLayoutPanel.Name = "tableLayoutPanel";
             this.tableLayoutPanel.Padding = new Padding(172, 10, 172, 0);
-            this.tableLayoutPanel.RowCount = 6;
+            this.tableLayoutPanel.RowCount = 7;
             this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 30F));
             this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 35F));
             this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 30F));
             this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 30F));
             this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 30F));
             this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 45F));
+            this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
             this.tableLayoutPanel.Size = new Size(1015, 265);
             // 
             // buttonSendToken
@@ -196,7 +197,7 @@ namespace RemoteSupport
             this.buttonOk.FlatStyle = FlatStyle.Flat;
             this.buttonOk.Font = new Font("Segoe UI", 14.25F, FontStyle.Bold);
             this.buttonOk.ForeColor = Color.White;
-            this.buttonOk.Margin = new Padding(200, 3, 200, 3);
+            this.buttonOk.Margin = new Padding(150, 3, 150, 3);
             this.buttonOk.Name = "buttonOk";
             this.buttonOk.UseVisualStyleBackColor = false;
             this.buttonOk.Click += new EventHandler(this.buttonOk_Click);
