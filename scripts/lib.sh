@@ -41,6 +41,15 @@ prepare_certificates() {
 	fi
 }
 
+# Mono's registry (/etc/mono/registry) names the browser stand-in as the default http open command,
+# which NativeWrapper.TryRetrieveDefaultHttpBrowserCommand reads.
+register_browser_stand_in() {
+	local dir=/etc/mono/registry/ClassesRoot/http/shell/open/command
+	mkdir -p "$dir"
+	printf '<values>\n<value name=""\ntype="string">&quot;%s&quot; &quot;%%1&quot;</value>\n</values>\n' \
+		"$ROOT/stubs/bin/browser" > "$dir/values.xml"
+}
+
 build_all() {
 	dotnet build "$ROOT/RemoteSupport.sln" -nologo -v q
 	dotnet build "$ROOT/stubs/server/StandInServer.csproj" -c Release -nologo -v q

@@ -4,8 +4,13 @@ using Common.Client.Models;
 using Common.Client.Settings;
 using Common.Client.Windows.Helpers;
 using log4net;
+using Newtonsoft.Json;
+using RemoteSupport.Helpers;
 using System;
 using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace RemoteSupport
@@ -41,6 +46,8 @@ namespace RemoteSupport
                 return restarted ? 0 : 1;
             }
 
+            CustomizationInfo customization = ApplyCustomization(Application.ExecutablePath);
+
             if (GlobalSettings.AutoUpdate && !arguments.UpdateChecked && Product.IsUpdateNeeded())
             {
                 if (MessageBox.Show(Lang.Translate("V3", "UpdateAvailable").Replace("%PRODUCT%", Product.Name), Product.Name,
@@ -51,8 +58,46 @@ namespace RemoteSupport
                 }
             }
 
-            Application.Run(arguments.ForceLiteMode ? (Form)new LightClientForm() : new MainForm(arguments, false));
+            bool lightMode = arguments.ForceLiteMode || (customization != null && !customization.FullMode);
+            Application.Run(lightMode ? (Form)new LightClientForm() : new MainForm(arguments, false));
             return 0;
+        }
+
+        /// <summary>
+        /// A customized client (an exe carrying a payload) restores its customization folder and
+        /// takes its branding from the API; null for the plain program or when the API cannot tell.
+        /// </summary>
+        internal static CustomizationInfo ApplyCustomization(string exePath)
+        {
+            try
+            {
+                if (!ExeCustomPayload.Restore(exePath))
+                    return null;
+                BlobInfos blobInfos = JsonConvert.DeserializeObject<BlobInfos>(File.ReadAllText(ExeCustomPayload.BlobInfosFilePath));
+                CustomizationInfo info = Task.Run(() => UserClient.GetCustomizationInfos(blobInfos.CustomizationId)).Result;
+                if (info == null)
+                    return null;
+
+                if (!string.IsNullOrEmpty(info.Name))
+                    Product.Name = info.Name;
+                Product.Subtitle = info.Subtitle ?? string.Empty;
+                if (!string.IsNullOrEmpty(info.BuyNowLink))
+                    Product.UrlBuyNow = info.BuyNowLink;
+                if (!string.IsNullOrEmpty(info.LogoUrl))
+                {
+                    byte[] logo = Task.Run(() => UserClient.GetCustomizedLogo(info.LogoUrl)).Result;
+                    if (logo != null)
+                        Product.Logo = new Bitmap(new MemoryStream(logo));
+                }
+                if (info.IsColorConfigured)
+                    ArgbColor.MainColor = new ArgbColor(255, (byte)info.ColorR, (byte)info.ColorG, (byte)info.ColorB);
+                return info;
+            }
+            catch (Exception e)
+            {
+                log.Error("Cannot apply the customization of " + exePath, e);
+                return null;
+            }
         }
 
         private static bool ApplyClientConfiguration(CommandLineArguments arguments)
