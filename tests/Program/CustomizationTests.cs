@@ -27,6 +27,7 @@ namespace RemoteSupport.Tests.Program
 
         public CustomizationTests()
         {
+            UseFormsContext();
             Dispose();
             using (var logo = new Bitmap(300, 60))
                 logo.Save(logoPath, ImageFormat.Png);
