@@ -38,12 +38,16 @@ namespace RemoteSupport.Tests.Program
             };
             answerer.Start();
             form.Show();
-            Assert.True(WaitFor(() => Home));
+            // Connected as sharer before any test closes the form, so closing disconnects it.
+            Assert.True(WaitFor(() => Home && Find<Label>(form, "labelConnectionStatus").Text == "Ready to connect"));
         }
 
         public void Dispose()
         {
             answerer.Dispose();
+            // The form disposes the home panel, and with it the sharer's relay connection, only
+            // while the panel is shown.
+            form.DisplayHomeControl();
             form.Close();
             form.Dispose();
             Run(StandIn.SignInMachine);
