@@ -155,13 +155,14 @@ namespace RemoteSupport.Tests.Api {
 		public void Update_is_needed_only_below_the_published_version() {
 			string latest = Product.LatestVersionAvailable;
 			Assert.Equal(new Version(3, 0, 0, 0), new Version(latest));
+			string shipped = File.ReadAllText("RemoteSupport-version.txt");
 			try {
 				File.WriteAllText("RemoteSupport-version.txt", "2.9.9.9");
 				Assert.True(Product.IsUpdateNeeded());
 				File.WriteAllText("RemoteSupport-version.txt", latest);
 				Assert.False(Product.IsUpdateNeeded());
 			} finally {
-				File.Delete("RemoteSupport-version.txt");
+				File.WriteAllText("RemoteSupport-version.txt", shipped);
 			}
 		}
 

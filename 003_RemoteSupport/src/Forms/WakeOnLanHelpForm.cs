@@ -86,7 +86,7 @@ namespace RemoteSupport.Forms
             MinimizeBox = false;
             Name = "WakeOnLanHelpForm";
             ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen;
             tableLayoutPanel.ResumeLayout(false);
             ResumeLayout(false);
         }
