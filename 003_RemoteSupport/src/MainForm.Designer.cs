@@ -15,6 +15,12 @@ namespace RemoteSupport {
             {
                 components.Dispose();
             }
+            // The home panel (and the sharer's relay connection in it) is not a child while
+            // another panel is shown, so it is disposed here.
+            if (disposing && !tableLayoutPanel.Controls.Contains(tableLayoutPanelHome))
+            {
+                tableLayoutPanelHome.Dispose();
+            }
             base.Dispose(disposing);
         }
 

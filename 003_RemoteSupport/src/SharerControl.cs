@@ -135,6 +135,12 @@ namespace RemoteSupport
                     await Task.Delay(RetryDelayMs);
                 }
             }
+            // The control may have been closed while the connection was being made.
+            if (IsDisposed)
+            {
+                networkManager.Disconnect();
+                return;
+            }
             timerConnectionState.Start();
             UpdateConnectionState();
         }
