@@ -213,6 +213,8 @@ namespace RemoteSupport {
             this.textBoxPartnerId.Name = "textBoxPartnerId";
             this.textBoxPartnerId.Size = new System.Drawing.Size(300, 29);
             this.textBoxPartnerId.TabIndex = 10;
+            this.textBoxPartnerId.AutoCompleteMode = System.Windows.Forms.AutoCompleteMode.SuggestAppend;
+            this.textBoxPartnerId.AutoCompleteSource = System.Windows.Forms.AutoCompleteSource.CustomSource;
             // 
             // labelPartnerPassword
             // 
@@ -245,6 +247,7 @@ namespace RemoteSupport {
             this.buttonConnect.Size = new System.Drawing.Size(300, 40);
             this.buttonConnect.TabIndex = 12;
             this.buttonConnect.UseVisualStyleBackColor = false;
+            this.buttonConnect.Click += new System.EventHandler(this.buttonConnect_Click);
             // 
             // contextMenuStrip
             // 

@@ -2,12 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Common.Client;
+using CentralizedAPI.Responses;
 using Common.Client.Models;
+using Common.Client.Settings;
 using Common.Client.Windows.Extensions;
 using log4net;
+using RemoteSupport.Forms;
 using RemoteSupport.Helpers;
 using RemoteSupport.Interfaces;
 
@@ -48,6 +52,7 @@ namespace RemoteSupport
                 textBoxPartnerId.Text = arguments.IdToConnectTo;
                 textBoxPartnerPassword.Text = arguments.PasswordToUseToConnectTo;
             }
+            textBoxPartnerId.AutoCompleteCustomSource.AddRange(GlobalSettings.LastConnections.Split(','));
 
             if (previewMode)
             {
@@ -221,6 +226,32 @@ namespace RemoteSupport
             RefreshColors(ArgbColor.MainColor);
         }
 
+        /// <summary>
+        /// Finds the partner's relay and opens a viewer of the partner's screen; the ID goes first
+        /// in the recent connections.
+        /// </summary>
+        private async void buttonConnect_Click(object sender, EventArgs e)
+        {
+            string partnerId = textBoxPartnerId.Text.Replace(" ", "");
+            if (partnerId.Length == 0)
+                return;
+
+            buttonConnect.Enabled = false;
+            await Task.Run(() => UserClient.WaitForUserInfo(10));
+            GetComputerResponse relay = await UserClient.GetComputerRelayAsync(partnerId);
+            buttonConnect.Enabled = true;
+            if (relay == null || string.IsNullOrEmpty(relay.RelayAddress))
+            {
+                MessageBox.Show(this, Lang.Translate("V3", "SharerIsNotConnected"), Product.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+
+            GlobalSettings.LastConnections = string.Join(",", new[] { partnerId }
+                .Concat(GlobalSettings.LastConnections.Split(',').Where(id => id.Length > 0 && id != partnerId)).Take(10));
+            textBoxPartnerId.AutoCompleteCustomSource.Add(partnerId);
+            new ViewerForm(relay, partnerId, textBoxPartnerPassword.Text).Show();
+        }
+
         private void MainForm_Shown(object sender, EventArgs e)
         {
             // Minimizing and then restoring brings a window that opened without focus to the
@@ -232,6 +263,10 @@ namespace RemoteSupport
                 Show();
                 WindowState = FormWindowState.Normal;
             }
+
+            // "/id X /password Y" connects at start.
+            if (!string.IsNullOrEmpty(arguments?.IdToConnectTo))
+                buttonConnect_Click(buttonConnect, EventArgs.Empty);
         }
 
         private void backgroundWorkerGetUserInfo_DoWork(object sender, DoWorkEventArgs e)

@@ -3,12 +3,17 @@ using Common.Client;
 using Common.Client.Interfaces;
 using Common.Client.Messages;
 using Common.Client.Models;
+using Common.Client.Settings;
+using Common.Client.Helpers;
 using Common.Client.Windows.Extensions;
+using Common.Client.Windows.Helpers;
 using log4net;
+using RemoteSupport.Forms;
 using RemoteSupport.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -23,11 +28,14 @@ namespace RemoteSupport
         private static readonly ILog log = LogManager.GetLogger("SharerControl");
         // Wait between two attempts to reach the server or the relay.
         private const int RetryDelayMs = 5000;
+        // Wait before sharing again after the user stopped, so that the viewers have left.
+        private const int RestartDelayMs = 2000;
 
         private readonly bool previewMode;
         private readonly ConnectionInfo connectionInfo;
         private NetworkManager networkManager;
-        private Form sharerForm;
+        private SharerForm sharerForm;
+        private ConnectionInfo sharingInfo;
         private string subtitle;
         private KeyValuePair<string, string> status = new KeyValuePair<string, string>("V3", "Connecting");
         private Image statusImage = Properties.Resources.orange_circle;
@@ -118,8 +126,13 @@ namespace RemoteSupport
                 Port = computer.RelayPort,
                 RoomId = computer.RemoteSupportId
             };
-            networkManager = new NetworkManager(info, this, null, null, this, this);
+            sharingInfo = info;
+            networkManager = new NetworkManager(info, this, new FileUploadHelper(KnownFolders.GetPath(KnownFolder.Downloads)), null, this, this);
+            await ConnectToRelayAsync();
+        }
 
+        private async Task ConnectToRelayAsync()
+        {
             while (!IsDisposed)
             {
                 try
@@ -129,7 +142,7 @@ namespace RemoteSupport
                 }
                 catch (Exception err)
                 {
-                    log.Error("Cannot connect to the relay server " + info.RelayHostname + ":" + info.Port, err);
+                    log.Error("Cannot connect to the relay server " + sharingInfo.RelayHostname + ":" + sharingInfo.Port, err);
                     networkManager.Disconnect();
                     SetStatus("CannotConnectToServer", Properties.Resources.red_circle);
                     await Task.Delay(RetryDelayMs);
@@ -137,6 +150,54 @@ namespace RemoteSupport
             }
             timerConnectionState.Start();
             UpdateConnectionState();
+        }
+
+        /// <summary>
+        /// The relay's notice that someone joined the room, as ChatMessage translates it.
+        /// </summary>
+        private static bool IsJoinNotice(ChatMessage message)
+        {
+            string[] parts = Lang.Translate("V1", "USERNAMEHasJoinedTheRoom").Split(new[] { "%USERNAME%" }, StringSplitOptions.None);
+            return message.Username == Lang.Translate("V1", "System") && parts.Length == 2
+                && message.Text.StartsWith(parts[0]) && message.Text.EndsWith(parts[1]);
+        }
+
+        /// <summary>
+        /// A joining viewer opens the sharer form, or gets this computer's info when it is open.
+        /// </summary>
+        private void ProcessChatMessage(ChatMessage message)
+        {
+            if (IsJoinNotice(message))
+            {
+                if (!isSharerFormOpen())
+                {
+                    sharerForm = new SharerForm(networkManager, sharingInfo.Username);
+                    sharerForm.FormClosed += sharerForm_FormClosed;
+                    sharerForm.Show();
+                }
+                else
+                {
+                    sharerForm.SendSharerInfo();
+                }
+            }
+            DisplayChatMessage(message.Username, message.Text);
+        }
+
+        /// <summary>
+        /// The user stopped sharing: the viewers are told, and this computer joins its room again
+        /// so that a partner can join it later.
+        /// </summary>
+        private async void sharerForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            if (((SharerForm)sender).ViewersLeft || IsDisposed)
+                return;
+            networkManager.SendMessage(new SharerHasLeftMessage());
+            networkManager.Disconnect();
+            timerConnectionState.Stop();
+            SetStatus("Connecting", Properties.Resources.orange_circle);
+            await Task.Delay(RestartDelayMs);
+            if (!IsDisposed)
+                await ConnectToRelayAsync();
         }
 
         private void timerConnectionState_Tick(object sender, EventArgs e)
@@ -206,15 +267,48 @@ namespace RemoteSupport
                 log.Debug("Viewer password validation: " + (isValid ? "valid" : "invalid"));
                 networkManager.SendMessage(new ValidatePasswordMessage(true, isValid, validatePasswordMessage.UniqueId, validatePasswordMessage.ViewerGivenPassword));
             }
+            else if (message is VideoQualityMessage videoQualityMessage)
+            {
+                VideoSettings.EncodingVideoQuality = videoQualityMessage.Quality;
+            }
+            else if (message is ChatMessage chatMessage)
+            {
+                BeginInvoke(new Action(() => ProcessChatMessage(chatMessage)));
+            }
+            else if (message is GetRoomUsernamesMessage roomUsernamesMessage)
+            {
+                BeginInvoke(new Action(() => sharerForm?.UpdateParticipants(roomUsernamesMessage.RoomUsernames)));
+            }
+            else if (message is NoViewerLeftRelayMessage)
+            {
+                BeginInvoke(new Action(() =>
+                {
+                    if (!isSharerFormOpen()) return;
+                    sharerForm.ViewersLeft = true;
+                    sharerForm.Close();
+                }));
+            }
+            else if (message is SendCommandMessage sendCommandMessage
+                && (sendCommandMessage.Command == CommandName.BlockInput || sendCommandMessage.Command == CommandName.UnblockInput))
+            {
+                BeginInvoke(new Action(() => sharerForm?.ShowBlockInput(sendCommandMessage.Command == CommandName.BlockInput)));
+            }
             else
             {
                 log.Debug("Message not handled by the sharer panel: " + message.Type);
             }
         }
 
+        /// <summary>
+        /// Chat lines and received files go to the sharer form while it is open.
+        /// </summary>
         public void DisplayChatMessage(string username, string text, bool isBold = false)
         {
             log.Debug(username + ": " + text);
+            if (InvokeRequired)
+                BeginInvoke(new Action(() => DisplayChatMessage(username, text, isBold)));
+            else if (isSharerFormOpen())
+                sharerForm.DisplayChatMessage(username, text);
         }
 
         public void DisplayStatusMessage(string text, ArgbColor color = null)
