@@ -100,10 +100,58 @@ int DeleteObject(HANDLE object)
 	return disposeImage && disposeImage(object) == 0;
 }
 
-/* Windows composes layered windows itself; here there is nothing to compose, so it succeeds. */
+/* Windows composes layered windows itself; here the bitmap selected into the source DC (a
+ * libgdiplus image) is drawn opaque onto the window, which under mono's X11 driver is an X window.
+ * Its alpha is left out: X without a compositor has no translucent windows. */
+typedef struct { int x, y, width, height; } GpRect;
+typedef struct { unsigned width, height; int stride, format; void *scan0; uintptr_t reserved; } GpBitmapData;
+#define ImageLockModeRead 1
+#define PixelFormat32bppARGB 0x26200A
+#define ZPixmap 2
+
 int UpdateLayeredWindow(HANDLE hwnd, HANDLE hdcDst, void *pptDst, void *psize, HANDLE hdcSrc,
 	void *pptSrc, int crKey, void *pblend, int dwFlags)
 {
+	HANDLE *source = dc(hdcSrc);
+	void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY | RTLD_NOLOAD);
+	void *x11 = dlopen("libX11.so.6", RTLD_LAZY);
+	if (!source || *source == STOCK_BITMAP || !gdiplus || !x11) return 1;
+	int (*imageWidth)(HANDLE, unsigned *) = dlsym(gdiplus, "GdipGetImageWidth");
+	int (*imageHeight)(HANDLE, unsigned *) = dlsym(gdiplus, "GdipGetImageHeight");
+	int (*lockBits)(HANDLE, GpRect *, unsigned, int, GpBitmapData *) = dlsym(gdiplus, "GdipBitmapLockBits");
+	int (*unlockBits)(HANDLE, GpBitmapData *) = dlsym(gdiplus, "GdipBitmapUnlockBits");
+	void *(*openDisplay)(const char *) = dlsym(x11, "XOpenDisplay");
+	int (*defaultScreen)(void *) = dlsym(x11, "XDefaultScreen");
+	void *(*defaultVisual)(void *, int) = dlsym(x11, "XDefaultVisual");
+	int (*defaultDepth)(void *, int) = dlsym(x11, "XDefaultDepth");
+	void *(*createImage)(void *, void *, unsigned, int, int, char *, unsigned, unsigned, int, int) = dlsym(x11, "XCreateImage");
+	void *(*createGC)(void *, HANDLE, unsigned long, void *) = dlsym(x11, "XCreateGC");
+	int (*putImage)(void *, HANDLE, void *, void *, int, int, int, int, unsigned, unsigned) = dlsym(x11, "XPutImage");
+	int (*freeGC)(void *, void *) = dlsym(x11, "XFreeGC");
+	int (*xfree)(void *) = dlsym(x11, "XFree");
+	int (*flush)(void *) = dlsym(x11, "XFlush");
+
+	unsigned width = 0, height = 0;
+	imageWidth(*source, &width);
+	imageHeight(*source, &height);
+	GpRect rect = { 0, 0, (int)width, (int)height };
+	GpBitmapData data;
+	if (!width || !height || lockBits(*source, &rect, ImageLockModeRead, PixelFormat32bppARGB, &data) != 0) return 1;
+	pthread_mutex_lock(&display_lock);
+	if (!display) display = openDisplay(NULL);
+	if (display) {
+		int screen = defaultScreen(display);
+		/* The image only borrows the pixels: XFree releases the structure, not the data. */
+		void *image = createImage(display, defaultVisual(display, screen), defaultDepth(display, screen), ZPixmap, 0,
+			data.scan0, width, height, 32, data.stride);
+		void *gc = createGC(display, hwnd, 0, NULL);
+		if (image && gc) putImage(display, hwnd, gc, image, 0, 0, 0, 0, width, height);
+		if (gc) freeGC(display, gc);
+		if (image) xfree(image);
+		flush(display);
+	}
+	pthread_mutex_unlock(&display_lock);
+	unlockBits(*source, &data);
 	return 1;
 }
 

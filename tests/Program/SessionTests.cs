@@ -18,6 +18,11 @@ namespace RemoteSupport.Tests.Program
     [Collection("Program")]
     public class SessionTests : ProgramTestBase
     {
+        public SessionTests()
+        {
+            UseFormsContext();
+        }
+
         private static T OpenForm<T>() where T : Form
         {
             T found = null;
