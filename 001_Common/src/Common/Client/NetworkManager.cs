@@ -122,6 +122,10 @@ namespace Common.Client {
 				this.chatMessageDisplayer.DisplayChatMessage(Lang.Translate("V1", "System"), Lang.Translate("V1", "ConnectedToRelayServer"), false);
 			}
 
+			// Must be set before the room state request below and before the listener starts,
+			// since SendMessage drops messages while it is false.
+			this.isListening = true;
+
 			if (ConnectionInfo.ConnectionRole.Viewer.Equals(info.Role) && (!isWakingOnLan || isWolFirstAttempt)) {
 				statusMessageDisplayer.DisplayStatusMessage(Lang.Translate("V1", "PleaseWaitUntilAScreenIsShared"), null);
 
@@ -130,9 +134,6 @@ namespace Common.Client {
 				this.SendMessage(getRoomUsernamesMessage);
 			}
 
-			// Must be set before the listener starts, since SendMessage drops messages while it is
-			// false.
-			this.isListening = true;
 			relayListener = new Thread(() => { this.Listen(); });
 			relayListener.IsBackground = true;
 			relayListener.Priority = ThreadPriority.Normal;
