@@ -227,7 +227,8 @@ namespace RemoteSupport
 
         internal void pictureBoxLogo_Click(object sender, EventArgs e)
         {
-            if (contentControl != null) DisplayHomeControl();
+            // Like the back button: does nothing while the home panel is shown.
+            buttonBack_Click(sender, e);
         }
 
         private void MainForm_Move(object sender, EventArgs e)
