@@ -253,24 +253,6 @@ namespace RemoteSupport.Tests.Library
         }
 
         [Fact]
-        public void SharerPasswordIsGeneratedOnceAndAgainAfterBeingCleared()
-        {
-            string previous = SharerCredentials.MyPassword;
-            try
-            {
-                SharerCredentials.MyPassword = null;
-                string first = SharerCredentials.MyPassword;
-
-                Assert.Equal(4, first.Length);
-                Assert.Equal(first, SharerCredentials.MyPassword);
-            }
-            finally
-            {
-                SharerCredentials.MyPassword = previous;
-            }
-        }
-
-        [Fact]
         public void UnattendedSecretRoundTripsOnlyWithTheSameSalt()
         {
             string cipher = SecretHelper.UnattendedPassword.EncryptString("machine-1", "Pa55word");

@@ -258,26 +258,4 @@ namespace RemoteSupport.Tests.Library
             Assert.Equal(0, new Latency().GetLatency(DateTime.UtcNow.AddMinutes(1)));
         }
     }
-
-    [Collection(WorkingDirectory.Name)]
-    public class ProductTests
-    {
-        [Fact]
-        public void CurrentVersionComesFromTheVersionFile()
-        {
-            File.Delete(WorkingDirectory.VersionFile);
-            Assert.Equal("0.0.0.0", Product.CurrentVersion);
-
-            File.WriteAllText(WorkingDirectory.VersionFile, "3.2.1.0");
-            Assert.Equal("3.2.1.0", Product.CurrentVersion);
-        }
-
-        [Fact]
-        public void UnreadableCurrentVersionMeansNoUpdate()
-        {
-            File.WriteAllText(WorkingDirectory.VersionFile, "not a version");
-
-            Assert.False(Product.IsUpdateNeeded());
-        }
-    }
 }

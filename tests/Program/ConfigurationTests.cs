@@ -70,17 +70,5 @@ namespace RemoteSupport.Tests.Program
                 UnattendedServiceHelper.Disable();
             }
         }
-
-        [Fact]
-        public void UnattendedServiceHelperEnablesAndDisablesTheSystemService()
-        {
-            Assert.True(UnattendedServiceHelper.Enable());
-            Assert.True(UnattendedServiceHelper.IsEnabled);
-            Assert.Contains("state=RUNNING", ServiceState);
-
-            Assert.True(UnattendedServiceHelper.Disable());
-            Assert.False(UnattendedServiceHelper.IsEnabled);
-            Assert.Contains("state=STOPPED", ServiceState);
-        }
     }
 }

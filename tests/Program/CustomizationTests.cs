@@ -80,7 +80,7 @@ namespace RemoteSupport.Tests.Program
                 Find<TextBox>(control, "textBoxLogo").Text = logoPath;
 
                 Assert.Null(ClickGenerate(control));
-                Assert.True(WaitFor(() => File.Exists(explorerLog)));
+                Assert.True(WaitFor(() => File.Exists(explorerLog) && File.ReadAllText(explorerLog).Length > 0));
                 Assert.Equal("/select," + exePath, File.ReadAllText(explorerLog).Trim());
                 form.Close();
             }

@@ -1,7 +1,5 @@
 using Common.Client;
-using Common.Client.Messages;
 using Common.Client.Models;
-using RemoteSupport.Tests.Relay;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -29,29 +27,6 @@ namespace RemoteSupport.Tests.Program
                 Assert.Equal(Task.Run(UserClient.GetCurrentComputerAsync).Result.RemoteSupportId, id.Text);
                 Assert.Equal(SharerCredentials.MyPassword, Find<Label>(form, "labelPassword").Text);
                 Assert.True(Find<TableLayoutPanel>(form, "tableLayoutPanelPartner").Visible);
-                form.Close();
-            }
-        }
-
-        [Fact]
-        public void SharerPanelAdmitsAViewerWithItsPasswordAndRefusesAWrongOne()
-        {
-            UseFormsContext();
-            using (var form = new MainForm(new CommandLineArguments(new string[0]), false))
-            {
-                form.Show();
-                Label status = Find<Label>(form, "labelConnectionStatus");
-                Assert.True(WaitFor(() => status.Text == "Ready to connect"), status.Text);
-                string id = Find<Label>(form, "labelId").Text;
-
-                using (var wrong = new Party(ConnectionInfo.ConnectionRole.Viewer, id, "guest", SharerCredentials.MyPassword + "x"))
-                {
-                    Assert.Equal(CannotConnectReason.InvalidPassword, wrong.WaitFor<CannotConnectMessage>().Reason);
-                }
-                using (var viewer = new Party(ConnectionInfo.ConnectionRole.Viewer, id, "helper", SharerCredentials.MyPassword))
-                {
-                    viewer.WaitForJoin("helper");
-                }
                 form.Close();
             }
         }

@@ -16,11 +16,20 @@ namespace RemoteSupport.Tests.Program
     /// stand-in relay: the room is this computer's ID.
     /// </summary>
     [Collection("Program")]
-    public class SessionTests : ProgramTestBase
+    public class SessionTests : ProgramTestBase, IDisposable
     {
         public SessionTests()
         {
             UseFormsContext();
+        }
+
+        /// <summary>
+        /// A failed test leaves no window behind for the next one to find.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                form.Close();
         }
 
         private static T OpenForm<T>() where T : Form

@@ -31,7 +31,12 @@ namespace Common.Client {
 					} else if (message is UploadFileMessage uploadFileMessage) {
 						ReceiveUploadPart(uploadFileMessage);
 					} else if (messageProcessor != null) {
-						messageProcessor.ProcessMessage(message);
+						try {
+							messageProcessor.ProcessMessage(message);
+						} catch (Exception err) {
+							// A processor that cannot take the message (its window is gone) does not lose the connection.
+							log.Error("An error occurred while processing message type " + message.Type, err);
+						}
 					}
 				}
 			} catch (Exception err) {

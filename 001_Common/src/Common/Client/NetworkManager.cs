@@ -158,6 +158,8 @@ namespace Common.Client {
 				// reconnects.
 				relayListener.Join(1000);
 			}
+			// A disconnected manager stays disconnected: a reconnect armed by the listener is dropped.
+			tryReconnect = false;
 		}
 
 		/// <summary>
