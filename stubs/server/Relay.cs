@@ -97,6 +97,12 @@ namespace StandInServer {
 			lock (Store.Gate) {
 				if (type == MessageType.SharerConnection) {
 					var message = (SharerConnectionMessage)SharerConnectionMessage.GetMessage(raw);
+					// A room is a computer the API issued.
+					var computer = Store.ComputerById(message.RoomId);
+					if (computer == null) {
+						peer.Send(new CannotConnectMessage(CannotConnectReason.UnattendedComputerNotRegistered));
+						return;
+					}
 					if (!rooms.TryGetValue(message.RoomId, out var room)) {
 						rooms[message.RoomId] = room = new Room() { Id = message.RoomId };
 					}
@@ -104,7 +110,6 @@ namespace StandInServer {
 						peer.Send(new CannotConnectMessage(CannotConnectReason.SharerAlreadyExist));
 						return;
 					}
-					var computer = Store.ComputerForRoom(room.Id);
 					peer.Name = message.Username;
 					peer.UserId = computer.OwnerUserId;
 					peer.IsSharer = true;
@@ -121,7 +126,7 @@ namespace StandInServer {
 						peer.Send(new CannotConnectMessage(CannotConnectReason.SharerIsNotConnected));
 						return;
 					}
-					if (Store.TrialDaysLeft(Store.ComputerForRoom(room.Id)) <= 0) {
+					if (Store.TrialDaysLeft(Store.ComputerById(room.Id)) <= 0) {
 						peer.Send(new CannotConnectMessage(CannotConnectReason.TrialExpired));
 						return;
 					}
@@ -182,7 +187,7 @@ namespace StandInServer {
 		}
 
 		private static void Admit(Room room, Peer viewer) {
-			var computer = Store.ComputerForRoom(room.Id);
+			var computer = Store.ComputerById(room.Id);
 			room.Viewers.Add(viewer);
 			if (room.Session == null) {
 				room.Session = new Session() {

@@ -100,18 +100,6 @@ namespace StandInServer {
 
 		public static Computer ComputerById(string remoteSupportId) => Computers.FirstOrDefault(c => c.RemoteSupportId == remoteSupportId);
 
-		/// <summary>
-		/// A room named by an ID the API never gave is a computer first seen by the relay.
-		/// </summary>
-		public static Computer ComputerForRoom(string roomId) {
-			var computer = ComputerById(roomId);
-			if (computer == null) {
-				computer = new Computer() { RemoteSupportId = roomId, TrialStartedAt = DateTime.UtcNow };
-				Computers.Add(computer);
-			}
-			return computer;
-		}
-
 		public static GetComputerResponse Answer(Computer computer) => new GetComputerResponse() {
 			RemoteSupportId = computer.RemoteSupportId, RelayAddress = RelayAddress, RelayPort = RelayPort, TrialStartedAt = computer.TrialStartedAt
 		};

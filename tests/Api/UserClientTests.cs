@@ -11,165 +11,180 @@ using Common.Client.Models;
 using Common.Client.Settings;
 using Xunit;
 
-namespace RemoteSupport.Tests.Api {
-	[Collection("StandIn")]
-	public class UserClientTests {
+namespace RemoteSupport.Tests.Api
+{
+    [Collection("StandIn")]
+    public class UserClientTests
+    {
+        [Fact]
+        public async Task AccountRegistersSignsInAndClaimsThisComputer()
+        {
+            string name = StandIn.NewUserName();
+            Assert.Null(await UserClient.RegisterAsync(name, "secret", "Ann"));
+            Assert.Equal("UsernameAlreadyTaken", (await UserClient.RegisterAsync(name, "other", "Ann")).type);
+            var refused = await UserClient.RegisterAsync(StandIn.NewUserName(), "secret", "Bob", "SOME-KEY");
+            Assert.Equal("InvalidSubscriptionKey", refused.type);
+            Assert.False(string.IsNullOrEmpty(refused.title));
 
-		[Fact]
-		public async Task Account_registers_signs_in_and_claims_this_computer() {
-			string name = StandIn.NewUserName();
-			Assert.Null(await UserClient.RegisterAsync(name, "secret", "Ann"));
-			Assert.Equal("UsernameAlreadyTaken", (await UserClient.RegisterAsync(name, "other", "Ann")).type);
-			var refused = await UserClient.RegisterAsync(StandIn.NewUserName(), "secret", "Bob", "SOME-KEY");
-			Assert.Equal("InvalidSubscriptionKey", refused.type);
-			Assert.False(string.IsNullOrEmpty(refused.title));
+            Assert.False(await UserClient.UserLoginAsync(name, "wrong"));
+            Assert.Equal("UsernameAlreadyTaken", (await UserClient.GetUserExistsResponseAsync(name, "wrong")).type);
+            Assert.True(await UserClient.UserLoginAsync(name, "secret"));
+            await UserClient.RefreshUserInfoAsync();
+            Assert.True(UserClient.WaitForUserInfo(1));
+            Assert.Equal(name, UserClient.userInfo.UserName);
+            Assert.Null(UserClient.userInfo.Subscription);
 
-			Assert.False(await UserClient.UserLoginAsync(name, "wrong"));
-			Assert.Equal("UsernameAlreadyTaken", (await UserClient.GetUserExistsResponseAsync(name, "wrong")).type);
-			Assert.True(await UserClient.UserLoginAsync(name, "secret"));
-			await UserClient.RefreshUserInfoAsync();
-			Assert.True(UserClient.WaitForUserInfo(1));
-			Assert.Equal(name, UserClient.userInfo.UserName);
-			Assert.Null(UserClient.userInfo.Subscription);
+            Assert.True(await UserClient.LogoutAsync());
+            Assert.False(await UserClient.ClaimCurrentComputerAsync());
+        }
 
-			Assert.True(await UserClient.LogoutAsync());
-			Assert.False(await UserClient.ClaimCurrentComputerAsync());
-		}
+        [Fact]
+        public async Task RefusedSignatureGets401AndUserInfoRetriesAfterMachineLogin()
+        {
+            GlobalSettings.SignatureKey = "not-a-key-the-server-gave";
+            await UserClient.RefreshUserInfoAsync();
+            Assert.True(UserClient.IsLoggedIn);
+            Assert.NotEqual("not-a-key-the-server-gave", GlobalSettings.SignatureKey);
+            Assert.Null(UserClient.userInfo.UserName);
+            Assert.False(UserClient.userInfo.IsAdmin);
 
-		[Fact]
-		public async Task Refused_signature_gets_401_and_user_info_retries_after_machine_login() {
-			GlobalSettings.SignatureKey = "not-a-key-the-server-gave";
-			await UserClient.RefreshUserInfoAsync();
-			Assert.True(UserClient.IsLoggedIn);
-			Assert.NotEqual("not-a-key-the-server-gave", GlobalSettings.SignatureKey);
-			Assert.Null(UserClient.userInfo.UserName);
-			Assert.False(UserClient.userInfo.IsAdmin);
+            UserClient.userInfo.DisplayName = "Front desk";
+            Assert.True(await UserClient.ChangeUserInfoAsync(UserClient.userInfo));
+            await UserClient.RefreshUserInfoAsync();
+            Assert.Equal("Front desk", UserClient.userInfo.DisplayName);
+        }
 
-			UserClient.userInfo.DisplayName = "Front desk";
-			Assert.True(await UserClient.ChangeUserInfoAsync(UserClient.userInfo));
-			await UserClient.RefreshUserInfoAsync();
-			Assert.Equal("Front desk", UserClient.userInfo.DisplayName);
-		}
+        [Fact]
+        public async Task SubscriptionAboveVersion1TurnsAdministrationModeOn()
+        {
+            string name = StandIn.NewUserName();
+            await UserClient.RegisterAsync(name, "secret", "Ann");
+            Assert.True(await UserClient.UserLoginAsync(name, "secret"));
+            await StandIn.GiveSubscription(name, 2);
+            await UserClient.RefreshUserInfoAsync();
+            Assert.True(UserClient.IsAdministrationMode);
+            Assert.True(UserClient.HasAccessToAdministrationConsole);
 
-		[Fact]
-		public async Task Subscription_above_version_1_turns_administration_mode_on() {
-			string name = StandIn.NewUserName();
-			await UserClient.RegisterAsync(name, "secret", "Ann");
-			Assert.True(await UserClient.UserLoginAsync(name, "secret"));
-			await StandIn.GiveSubscription(name, 2);
-			await UserClient.RefreshUserInfoAsync();
-			Assert.True(UserClient.IsAdministrationMode);
-			Assert.True(UserClient.HasAccessToAdministrationConsole);
+            UserClient.userInfo.DisplayName = "Ann B.";
+            Assert.True(await UserClient.ChangeUserInfoAsync(UserClient.userInfo));
+            Assert.Equal("Ann B.", UserClient.userInfo.DisplayName);
+            await StandIn.SignInMachine();
+        }
 
-			UserClient.userInfo.DisplayName = "Ann B.";
-			Assert.True(await UserClient.ChangeUserInfoAsync(UserClient.userInfo));
-			Assert.Equal("Ann B.", UserClient.userInfo.DisplayName);
-			await StandIn.SignInMachine();
-		}
+        [Fact]
+        public async Task CurrentComputerAndRelayLookup()
+        {
+            await StandIn.SignInMachine();
+            var computer = await UserClient.GetCurrentComputerAsync();
+            Assert.True(UserClient.WaitForCurrentComputerInfo(1));
+            Assert.Equal(9, computer.RemoteSupportId.Length);
+            Assert.Equal("localhost", computer.RelayAddress);
+            Assert.Equal(5444, computer.RelayPort);
+            Assert.True(DateTime.UtcNow - computer.TrialStartedAt < TimeSpan.FromDays(Product.TrialDurationDays));
 
-		[Fact]
-		public async Task Current_computer_and_relay_lookup() {
-			await StandIn.SignInMachine();
-			var computer = await UserClient.GetCurrentComputerAsync();
-			Assert.True(UserClient.WaitForCurrentComputerInfo(1));
-			Assert.Equal(9, computer.RemoteSupportId.Length);
-			Assert.Equal("localhost", computer.RelayAddress);
-			Assert.Equal(5444, computer.RelayPort);
-			Assert.True(DateTime.UtcNow - computer.TrialStartedAt < TimeSpan.FromDays(Product.TrialDurationDays));
+            var relay = await UserClient.GetComputerRelayAsync(computer.RemoteSupportId);
+            Assert.Equal(computer.RelayPort, relay.RelayPort);
+            Assert.Null(await UserClient.GetComputerRelayAsync("000000000"));
+        }
 
-			var relay = await UserClient.GetComputerRelayAsync(computer.RemoteSupportId);
-			Assert.Equal(computer.RelayPort, relay.RelayPort);
-			Assert.Null(await UserClient.GetComputerRelayAsync("000000000"));
-		}
+        [Fact]
+        public async Task WakeOnLANAndUnattendedStateShowInTheAddressBook()
+        {
+            await StandIn.SignInMachine();
+            var computer = await UserClient.GetCurrentComputerAsync();
+            Assert.NotNull(await UserClient.UpdateCurrentComputerAddressesAsync());
+            Assert.True(await UserClient.UpdateCurrentComputerWolEnabledAsync(true));
+            Assert.True(await UserClient.NotifyUnattendedEnabledAsync(computer.RemoteSupportId, true));
+            var entry = await UserClient.AddOrEditUserComputerAsync(new UserComputerResponse() { RemoteSupportId = computer.RemoteSupportId, Name = "Here" });
 
-		[Fact]
-		public async Task Wake_on_LAN_and_unattended_state_show_in_the_address_book() {
-			await StandIn.SignInMachine();
-			var computer = await UserClient.GetCurrentComputerAsync();
-			Assert.NotNull(await UserClient.UpdateCurrentComputerAddressesAsync());
-			Assert.True(await UserClient.UpdateCurrentComputerWolEnabledAsync(true));
-			Assert.True(await UserClient.NotifyUnattendedEnabledAsync(computer.RemoteSupportId, true));
-			var entry = await UserClient.AddOrEditUserComputerAsync(new UserComputerResponse() { RemoteSupportId = computer.RemoteSupportId, Name = "Here" });
+            var listed = (await UserClient.GetUserComputersAsync()).UserComputers.Single(c => c.UserComputerId == entry.UserComputerId);
+            Assert.True(listed.IsWakeOnLanEnabled);
+            Assert.True(listed.IsUnattendedEnabled);
+            Assert.False(listed.IsConnected);
+            Assert.Equal("127.0.0.1", listed.LastIpv4Address);
+            Assert.Equal(WakeOnLanHelper.GetMacAddresses().First(), listed.LastMacAddresses.Split(';')[0]);
+            Assert.True(await UserClient.DeleteUserComputerAsync(entry.UserComputerId));
+        }
 
-			var listed = (await UserClient.GetUserComputersAsync()).UserComputers.Single(c => c.UserComputerId == entry.UserComputerId);
-			Assert.True(listed.IsWakeOnLanEnabled);
-			Assert.True(listed.IsUnattendedEnabled);
-			Assert.False(listed.IsConnected);
-			Assert.Equal("127.0.0.1", listed.LastIpv4Address);
-			Assert.Equal(WakeOnLanHelper.GetMacAddresses().First(), listed.LastMacAddresses.Split(';')[0]);
-			Assert.True(await UserClient.DeleteUserComputerAsync(entry.UserComputerId));
-		}
+        [Fact]
+        public async Task AddressBookFoldersAndComputers()
+        {
+            await StandIn.SignInMachine();
+            var parent = await UserClient.AddOrEditUserComputerFolder(new UserComputerFolderResponse() { Name = "Office" });
+            var child = await UserClient.AddOrEditUserComputerFolder(new UserComputerFolderResponse() { Name = "Desks", ParentId = parent.Id });
+            var computer = await UserClient.AddOrEditUserComputerAsync(new UserComputerResponse() { RemoteSupportId = "123456789", Name = "Desk 1", FolderId = child.Id });
+            computer.Name = "Desk 2";
+            Assert.Equal("Desk 2", (await UserClient.AddOrEditUserComputerAsync(computer)).Name);
 
-		[Fact]
-		public async Task Address_book_folders_and_computers() {
-			await StandIn.SignInMachine();
-			var parent = await UserClient.AddOrEditUserComputerFolder(new UserComputerFolderResponse() { Name = "Office" });
-			var child = await UserClient.AddOrEditUserComputerFolder(new UserComputerFolderResponse() { Name = "Desks", ParentId = parent.Id });
-			var computer = await UserClient.AddOrEditUserComputerAsync(new UserComputerResponse() { RemoteSupportId = "123456789", Name = "Desk 1", FolderId = child.Id });
-			computer.Name = "Desk 2";
-			Assert.Equal("Desk 2", (await UserClient.AddOrEditUserComputerAsync(computer)).Name);
+            var book = await UserClient.GetUserComputersAsync();
+            Assert.Equal("Desks", book.UserComputers.Single(c => c.UserComputerId == computer.UserComputerId).FolderName);
+            Assert.Contains(book.UserComputerFolders, f => f.Id == child.Id && f.ParentId == parent.Id);
 
-			var book = await UserClient.GetUserComputersAsync();
-			Assert.Equal("Desks", book.UserComputers.Single(c => c.UserComputerId == computer.UserComputerId).FolderName);
-			Assert.Contains(book.UserComputerFolders, f => f.Id == child.Id && f.ParentId == parent.Id);
+            Assert.Equal("FolderNotEmpty", (await UserClient.DeleteUserComputerFolder(parent.Id)).type);
+            Assert.Null(await UserClient.DeleteUserComputerFolder(parent.Id, true));
+            book = await UserClient.GetUserComputersAsync();
+            Assert.DoesNotContain(book.UserComputerFolders, f => f.Id == child.Id);
+            Assert.DoesNotContain(book.UserComputers, c => c.UserComputerId == computer.UserComputerId);
+            Assert.False(await UserClient.DeleteUserComputerAsync(computer.UserComputerId));
+        }
 
-			Assert.Equal("FolderNotEmpty", (await UserClient.DeleteUserComputerFolder(parent.Id)).type);
-			Assert.Null(await UserClient.DeleteUserComputerFolder(parent.Id, true));
-			book = await UserClient.GetUserComputersAsync();
-			Assert.DoesNotContain(book.UserComputerFolders, f => f.Id == child.Id);
-			Assert.DoesNotContain(book.UserComputers, c => c.UserComputerId == computer.UserComputerId);
-			Assert.False(await UserClient.DeleteUserComputerAsync(computer.UserComputerId));
-		}
+        [Fact]
+        public async Task PasswordResetWithTheTokenSentByTheServer()
+        {
+            string name = StandIn.NewUserName();
+            await UserClient.RegisterAsync(name, "old", "Ann");
+            Assert.Null(await UserClient.CreateResetPasswordToken(name));
+            string token = await StandIn.ResetToken(name);
+            Assert.Null(await UserClient.ResetPassword("new", token));
+            Assert.Equal("InvalidToken", (await UserClient.ResetPassword("again", token)).type);
+            Assert.True(await UserClient.UserLoginAsync(name, "new"));
+            Assert.Equal("UserNotFound", (await UserClient.CreateResetPasswordToken(StandIn.NewUserName())).type);
+            await StandIn.SignInMachine();
+        }
 
-		[Fact]
-		public async Task Password_reset_with_the_token_sent_by_the_server() {
-			string name = StandIn.NewUserName();
-			await UserClient.RegisterAsync(name, "old", "Ann");
-			Assert.Null(await UserClient.CreateResetPasswordToken(name));
-			string token = await StandIn.ResetToken(name);
-			Assert.Null(await UserClient.ResetPassword("new", token));
-			Assert.Equal("InvalidToken", (await UserClient.ResetPassword("again", token)).type);
-			Assert.True(await UserClient.UserLoginAsync(name, "new"));
-			Assert.Equal("UserNotFound", (await UserClient.CreateResetPasswordToken(StandIn.NewUserName())).type);
-			await StandIn.SignInMachine();
-		}
+        [Fact]
+        public async Task CustomizationIsCreatedThenReadWithItsLogo()
+        {
+            await StandIn.SignInMachine();
+            byte[] logo = { 1, 2, 3, 4 };
+            var id = await UserClient.CreateCustomization(new CreateCustomizationRequest()
+            {
+                CustomizationInfo = new CustomizationInfo() { Name = "Help Desk", FullMode = true, ColorR = 10, IsColorConfigured = true },
+                LogoContent = Convert.ToBase64String(logo),
+                LogoExtension = ".png"
+            });
+            Assert.NotEqual(Guid.Empty, id);
+            var info = await UserClient.GetCustomizationInfos(id);
+            Assert.Equal("Help Desk", info.Name);
+            Assert.Equal(10, info.ColorR);
+            Assert.Equal(logo, await UserClient.GetCustomizedLogo(info.LogoUrl));
+            Assert.Null(await UserClient.GetCustomizationInfos(Guid.NewGuid()));
+        }
 
-		[Fact]
-		public async Task Customization_is_created_then_read_with_its_logo() {
-			await StandIn.SignInMachine();
-			byte[] logo = { 1, 2, 3, 4 };
-			var id = await UserClient.CreateCustomization(new CreateCustomizationRequest() {
-				CustomizationInfo = new CustomizationInfo() { Name = "Help Desk", FullMode = true, ColorR = 10, IsColorConfigured = true },
-				LogoContent = Convert.ToBase64String(logo),
-				LogoExtension = ".png"
-			});
-			Assert.NotEqual(Guid.Empty, id);
-			var info = await UserClient.GetCustomizationInfos(id);
-			Assert.Equal("Help Desk", info.Name);
-			Assert.Equal(10, info.ColorR);
-			Assert.Equal(logo, await UserClient.GetCustomizedLogo(info.LogoUrl));
-			Assert.Null(await UserClient.GetCustomizationInfos(Guid.NewGuid()));
-		}
+        [Fact]
+        public void UpdateIsNeededOnlyBelowThePublishedVersion()
+        {
+            string latest = Product.LatestVersionAvailable;
+            Assert.Equal(new Version(3, 0, 0, 0), new Version(latest));
+            string shipped = File.ReadAllText("RemoteSupport-version.txt");
+            try
+            {
+                File.WriteAllText("RemoteSupport-version.txt", "2.9.9.9");
+                Assert.True(Product.IsUpdateNeeded());
+                File.WriteAllText("RemoteSupport-version.txt", latest);
+                Assert.False(Product.IsUpdateNeeded());
+            }
+            finally
+            {
+                File.WriteAllText("RemoteSupport-version.txt", shipped);
+            }
+        }
 
-		[Fact]
-		public void Update_is_needed_only_below_the_published_version() {
-			string latest = Product.LatestVersionAvailable;
-			Assert.Equal(new Version(3, 0, 0, 0), new Version(latest));
-			string shipped = File.ReadAllText("RemoteSupport-version.txt");
-			try {
-				File.WriteAllText("RemoteSupport-version.txt", "2.9.9.9");
-				Assert.True(Product.IsUpdateNeeded());
-				File.WriteAllText("RemoteSupport-version.txt", latest);
-				Assert.False(Product.IsUpdateNeeded());
-			} finally {
-				File.WriteAllText("RemoteSupport-version.txt", shipped);
-			}
-		}
-
-		[Fact]
-		public void Public_address_and_network_time_come_from_the_server() {
-			Assert.Equal(IPAddress.Loopback, WakeOnLanHelper.GetPublicIPAddress());
-			Assert.InRange(NetworkTimeHelper.GetTimeOffsetInMs(), -1000, 1000);
-		}
-	}
+        [Fact]
+        public void PublicAddressAndNetworkTimeComeFromTheServer()
+        {
+            Assert.Equal(IPAddress.Loopback, WakeOnLanHelper.GetPublicIPAddress());
+            Assert.InRange(NetworkTimeHelper.GetTimeOffsetInMs(), -1000, 1000);
+        }
+    }
 }
