@@ -142,11 +142,24 @@ namespace StandInServer {
 			foreach (var route in new[] { "/usercomputer", "/usercomputer/v2" }) {
 				app.MapPost(route, (HttpContext c) => Signed(c, (user, body) => {
 					var entry = JsonConvert.DeserializeObject<UserComputerResponse>(body);
+					// A folder given by its name alone (the /folder-name switch) is the user's folder of that name, made when missing.
+					if (entry.FolderId == 0 && !string.IsNullOrEmpty(entry.FolderName)) {
+						var named = Store.Folders.FirstOrDefault(f => f.UserId == user.Id && f.ParentId == null && f.Name == entry.FolderName);
+						if (named == null) {
+							Store.Folders.Add(named = new UserComputerFolderResponse() { Id = Store.NextId(), UserId = user.Id, Name = entry.FolderName });
+						}
+						entry.FolderId = named.Id;
+					}
 					if (entry.FolderId != 0 && !Store.Folders.Any(f => f.Id == entry.FolderId && f.UserId == user.Id)) {
 						return Error(404, "FolderNotFound", "This folder does not exist.");
 					}
 					entry.UserId = user.Id;
-					if (entry.UserComputerId == 0) {
+					// A user's address book holds one entry a computer: a new entry for a computer already in it replaces that entry.
+					var existing = entry.UserComputerId == 0 ? Store.UserComputers.FirstOrDefault(uc => uc.UserId == user.Id && uc.RemoteSupportId == entry.RemoteSupportId) : null;
+					if (existing != null) {
+						entry.UserComputerId = existing.UserComputerId;
+						Store.UserComputers.Remove(existing);
+					} else if (entry.UserComputerId == 0) {
 						entry.UserComputerId = Store.NextId();
 					} else if (Store.UserComputers.RemoveAll(uc => uc.UserComputerId == entry.UserComputerId && uc.UserId == user.Id) == 0) {
 						return Results.NotFound();

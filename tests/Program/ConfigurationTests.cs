@@ -1,6 +1,9 @@
+using Common.Client;
 using Common.Client.Settings;
 using Common.Client.Windows.Helpers;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace RemoteSupport.Tests.Program
@@ -42,6 +45,18 @@ namespace RemoteSupport.Tests.Program
         }
 
         [Fact]
+        public void AddressBookSwitchesKeepOneEntryForThisComputerInTheNamedFolder()
+        {
+            string[] args = { "/computer-name", "BENCH", "/folder-name", "Lab", "/owner-email", "a@b.test" };
+            Assert.Equal(0, global::RemoteSupport.Program.Main(args));
+            Assert.Equal(0, global::RemoteSupport.Program.Main(args));
+
+            string id = Task.Run(UserClient.GetCurrentComputerAsync).Result.RemoteSupportId;
+            var entry = Task.Run(UserClient.GetUserComputersAsync).Result.UserComputers.Single(c => c.RemoteSupportId == id);
+            Assert.Equal(("BENCH", "Lab", "a@b.test"), (entry.Name, entry.FolderName, entry.OwnerEmail));
+        }
+
+        [Fact]
         public void EnablingUnattendedAccessWithoutAPasswordFailsAndLeavesItOff()
         {
             GlobalSettings.Unattended.Password = "";
@@ -57,8 +72,7 @@ namespace RemoteSupport.Tests.Program
             try
             {
                 UnattendedServiceHelper.Enable();
-                // Its exit code is not checked: the stand-in's "already exists" code reaches it cut to 8 bits.
-                global::RemoteSupport.Program.Main(new[] { "/update-unattended-service" });
+                Assert.Equal(0, global::RemoteSupport.Program.Main(new[] { "/update-unattended-service" }));
                 Assert.Contains("state=RUNNING", ServiceState);
 
                 GlobalSettings.Unattended.Enable = false;
