@@ -3,7 +3,8 @@
 # program's working folder, which ServiceHelper already requires), holding "state=" and "binPath="
 # lines. The service program itself is not run.
 # Exit codes are those of the Windows programs, but Linux passes a process only the low 8 bits
-# of its exit code, so the caller sees 1056 as 32, 1060 as 36 and 1073 as 49.
+# of its exit code: a failure code such as 1060 reaches the caller as 36, and the two answers that
+# ServiceHelper reads as success (1056, 1073) exit 0 (see sc.exe).
 SERVICES_DIR="settings/services"
 mkdir -p "$SERVICES_DIR"
 service_file="$SERVICES_DIR/$2"

@@ -29,20 +29,19 @@ namespace RemoteSupport.Tests.Windows
             Assert.Contains("state=STOPPED", Service);
         }
 
-        // Windows' codes 1073 (exists) and 1056 (already running) reach a process on Linux as
-        // 49 and 32, and net answers 2 when the service is missing or not running, so every
-        // repeated call is reported as a failure here.
+        // Windows' sc answers "already exists" and "already running" with codes read as success;
+        // net answers 2 when the service is missing or not running, read as failure.
         [Fact]
-        public void RepeatedOrMissing_AreReportedAsFailuresButAFailedCreateStillStarts()
+        public void RepeatedStartsSucceedAndStoppingAMissingOrStoppedServiceFails()
         {
             Assert.False(ServiceHelper.StopSystemService());
 
             ServiceHelper.StartSystemService();
             ServiceHelper.StopSystemService();
-            Assert.False(ServiceHelper.StartSystemService());
+            Assert.True(ServiceHelper.StartSystemService());
+            Assert.True(ServiceHelper.StartSystemService());
             Assert.Contains("state=RUNNING", Service);
 
-            Assert.False(ServiceHelper.StartSystemService());
             Assert.True(ServiceHelper.StopSystemService());
             Assert.False(ServiceHelper.StopSystemService());
         }
