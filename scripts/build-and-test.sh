@@ -4,6 +4,7 @@ source "$(dirname "${BASH_SOURCE[0]}")/lib.sh"
 
 install_packages
 prepare_certificates
+provide_windows_environment
 build_all
 # The tests need the server's test-only routes, so a server left by the start command is replaced.
 stop_server

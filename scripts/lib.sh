@@ -50,6 +50,19 @@ register_browser_stand_in() {
 		"$ROOT/stubs/bin/browser" > "$dir/values.xml"
 }
 
+# The Windows environment that the computer information template reads (COMPUTERNAME, USERNAME and
+# the registry's system name), given from this machine unless it is set already.
+provide_windows_environment() {
+	export COMPUTERNAME="${COMPUTERNAME:-$(hostname)}"
+	export USERNAME="${USERNAME:-$(id -un)}"
+	local dir="/etc/mono/registry/LocalMachine/software/microsoft/windows nt/currentversion"
+	if ! grep -qs 'name="ProductName"' "$dir/values.xml"; then
+		mkdir -p "$dir"
+		printf '<values>\n<value name="ProductName"\ntype="string">%s</value>\n</values>\n' \
+			"$(. /etc/os-release && echo "$PRETTY_NAME" | sed 's/&/\&amp;/g; s/</\&lt;/g; s/>/\&gt;/g')" > "$dir/values.xml"
+	fi
+}
+
 build_all() {
 	dotnet build "$ROOT/RemoteSupport.sln" -nologo -v q
 	dotnet build "$ROOT/stubs/server/StandInServer.csproj" -c Release -nologo -v q

@@ -7,6 +7,7 @@ source "$(dirname "${BASH_SOURCE[0]}")/lib.sh"
 install_packages
 prepare_certificates
 register_browser_stand_in
+provide_windows_environment
 if [ -f "$ROOT/stubs/server/StandInServer.csproj" ]; then
 	build_all
 	start_server || echo "continuing without the stand-in server" >&2
