@@ -4,6 +4,10 @@
 #include <pthread.h>
 #include <stddef.h>
 #include <stdint.h>
+#include <stdlib.h>
+#include <string.h>
+#include <time.h>
+#include <unistd.h>
 
 typedef intptr_t HANDLE;
 
@@ -100,14 +104,98 @@ int DeleteObject(HANDLE object)
 	return disposeImage && disposeImage(object) == 0;
 }
 
-/* Windows composes layered windows itself; here the bitmap selected into the source DC (a
- * libgdiplus image) is drawn opaque onto the window, which under mono's X11 driver is an X window.
- * Its alpha is left out: X without a compositor has no translucent windows. */
+/* Windows composes layered windows itself and shows a window's picture whenever the window is
+ * shown; here the bitmap selected into the source DC (a libgdiplus image) is copied and drawn
+ * opaque onto the window, which under mono's X11 driver is an X window. Its alpha is left out: X
+ * without a compositor has no translucent windows. The last picture of each window is kept and
+ * drawn again a moment after the window is mapped or exposed (after mono has painted it), until
+ * the window is destroyed. */
 typedef struct { int x, y, width, height; } GpRect;
 typedef struct { unsigned width, height; int stride, format; void *scan0; uintptr_t reserved; } GpBitmapData;
+typedef struct { int type; unsigned long serial; int send_event; void *display; HANDLE window; long pad[20]; } XAnyEvent;
 #define ImageLockModeRead 1
 #define PixelFormat32bppARGB 0x26200A
 #define ZPixmap 2
+#define Expose 12
+#define DestroyNotify 17
+#define MapNotify 19
+#define ExposureMask (1L << 15)
+#define StructureNotifyMask (1L << 17)
+#define MAX_LAYERED 16
+#define REDRAW_DELAY_MS 150
+
+typedef struct { HANDLE hwnd; char *pixels; unsigned width, height; long long redraw_at; } Layered;
+static Layered layered[MAX_LAYERED];
+static pthread_t watcher;
+
+static long long now_ms(void)
+{
+	struct timespec t;
+	clock_gettime(CLOCK_MONOTONIC, &t);
+	return t.tv_sec * 1000LL + t.tv_nsec / 1000000;
+}
+
+static Layered *find_layered(HANDLE hwnd)
+{
+	for (int i = 0; i < MAX_LAYERED; i++)
+		if (layered[i].hwnd == hwnd) return &layered[i];
+	return NULL;
+}
+
+/* Called with display_lock held and the display open. */
+static void draw_layered(Layered *window)
+{
+	void *x11 = dlopen("libX11.so.6", RTLD_LAZY);
+	int (*defaultScreen)(void *) = dlsym(x11, "XDefaultScreen");
+	void *(*defaultVisual)(void *, int) = dlsym(x11, "XDefaultVisual");
+	int (*defaultDepth)(void *, int) = dlsym(x11, "XDefaultDepth");
+	void *(*createImage)(void *, void *, unsigned, int, int, char *, unsigned, unsigned, int, int) = dlsym(x11, "XCreateImage");
+	void *(*createGC)(void *, HANDLE, unsigned long, void *) = dlsym(x11, "XCreateGC");
+	int (*putImage)(void *, HANDLE, void *, void *, int, int, int, int, unsigned, unsigned) = dlsym(x11, "XPutImage");
+	int (*freeGC)(void *, void *) = dlsym(x11, "XFreeGC");
+	int (*xfree)(void *) = dlsym(x11, "XFree");
+	int (*flush)(void *) = dlsym(x11, "XFlush");
+	int screen = defaultScreen(display);
+	/* The image only borrows the pixels: XFree releases the structure, not the data. */
+	void *image = createImage(display, defaultVisual(display, screen), defaultDepth(display, screen), ZPixmap, 0,
+		window->pixels, window->width, window->height, 32, window->width * 4);
+	void *gc = createGC(display, window->hwnd, 0, NULL);
+	if (image && gc) putImage(display, window->hwnd, gc, image, 0, 0, 0, 0, window->width, window->height);
+	if (gc) freeGC(display, gc);
+	if (image) xfree(image);
+	flush(display);
+}
+
+/* Reads the map, expose and destroy events of the kept windows and draws them again. */
+static void *watch_layered(void *unused)
+{
+	void *x11 = dlopen("libX11.so.6", RTLD_LAZY);
+	int (*pending)(void *) = dlsym(x11, "XPending");
+	int (*nextEvent)(void *, XAnyEvent *) = dlsym(x11, "XNextEvent");
+	for (;;) {
+		pthread_mutex_lock(&display_lock);
+		while (pending(display)) {
+			XAnyEvent event;
+			nextEvent(display, &event);
+			Layered *window = find_layered(event.window);
+			if (!window) continue;
+			if (event.type == DestroyNotify) {
+				free(window->pixels);
+				memset(window, 0, sizeof *window);
+			} else if (event.type == Expose || event.type == MapNotify) {
+				window->redraw_at = now_ms() + REDRAW_DELAY_MS;
+			}
+		}
+		for (int i = 0; i < MAX_LAYERED; i++)
+			if (layered[i].redraw_at && now_ms() >= layered[i].redraw_at) {
+				layered[i].redraw_at = 0;
+				draw_layered(&layered[i]);
+			}
+		pthread_mutex_unlock(&display_lock);
+		usleep(50000);
+	}
+	return NULL;
+}
 
 int UpdateLayeredWindow(HANDLE hwnd, HANDLE hdcDst, void *pptDst, void *psize, HANDLE hdcSrc,
 	void *pptSrc, int crKey, void *pblend, int dwFlags)
@@ -121,15 +209,7 @@ int UpdateLayeredWindow(HANDLE hwnd, HANDLE hdcDst, void *pptDst, void *psize, H
 	int (*lockBits)(HANDLE, GpRect *, unsigned, int, GpBitmapData *) = dlsym(gdiplus, "GdipBitmapLockBits");
 	int (*unlockBits)(HANDLE, GpBitmapData *) = dlsym(gdiplus, "GdipBitmapUnlockBits");
 	void *(*openDisplay)(const char *) = dlsym(x11, "XOpenDisplay");
-	int (*defaultScreen)(void *) = dlsym(x11, "XDefaultScreen");
-	void *(*defaultVisual)(void *, int) = dlsym(x11, "XDefaultVisual");
-	int (*defaultDepth)(void *, int) = dlsym(x11, "XDefaultDepth");
-	void *(*createImage)(void *, void *, unsigned, int, int, char *, unsigned, unsigned, int, int) = dlsym(x11, "XCreateImage");
-	void *(*createGC)(void *, HANDLE, unsigned long, void *) = dlsym(x11, "XCreateGC");
-	int (*putImage)(void *, HANDLE, void *, void *, int, int, int, int, unsigned, unsigned) = dlsym(x11, "XPutImage");
-	int (*freeGC)(void *, void *) = dlsym(x11, "XFreeGC");
-	int (*xfree)(void *) = dlsym(x11, "XFree");
-	int (*flush)(void *) = dlsym(x11, "XFlush");
+	int (*selectInput)(void *, HANDLE, long) = dlsym(x11, "XSelectInput");
 
 	unsigned width = 0, height = 0;
 	imageWidth(*source, &width);
@@ -139,16 +219,19 @@ int UpdateLayeredWindow(HANDLE hwnd, HANDLE hdcDst, void *pptDst, void *psize, H
 	if (!width || !height || lockBits(*source, &rect, ImageLockModeRead, PixelFormat32bppARGB, &data) != 0) return 1;
 	pthread_mutex_lock(&display_lock);
 	if (!display) display = openDisplay(NULL);
-	if (display) {
-		int screen = defaultScreen(display);
-		/* The image only borrows the pixels: XFree releases the structure, not the data. */
-		void *image = createImage(display, defaultVisual(display, screen), defaultDepth(display, screen), ZPixmap, 0,
-			data.scan0, width, height, 32, data.stride);
-		void *gc = createGC(display, hwnd, 0, NULL);
-		if (image && gc) putImage(display, hwnd, gc, image, 0, 0, 0, 0, width, height);
-		if (gc) freeGC(display, gc);
-		if (image) xfree(image);
-		flush(display);
+	Layered *window = find_layered(hwnd);
+	if (!window && (window = find_layered(0)) != NULL) {
+		window->hwnd = hwnd;
+		if (display) selectInput(display, hwnd, ExposureMask | StructureNotifyMask);
+	}
+	if (window) {
+		window->pixels = realloc(window->pixels, (size_t)width * height * 4);
+		window->width = width;
+		window->height = height;
+		for (unsigned row = 0; row < height; row++)
+			memcpy(window->pixels + (size_t)row * width * 4, (char *)data.scan0 + (size_t)row * data.stride, (size_t)width * 4);
+		if (!watcher) pthread_create(&watcher, NULL, watch_layered, NULL);
+		if (display) draw_layered(window);
 	}
 	pthread_mutex_unlock(&display_lock);
 	unlockBits(*source, &data);
