@@ -47,11 +47,12 @@ namespace RemoteSupport
 
             // This restores the customization saved by the last generation, if that file exists.
             infos = (File.Exists(ExeCustomPayload.TempCustomInfosFilePath)) ? JsonConvert.DeserializeObject<CustomizationInfo>(File.ReadAllText(ExeCustomPayload.TempCustomInfosFilePath)) : new CustomizationInfo();
+            // Set before the mode, whose handler copies the subtitle box into infos.
+            textBoxSubtitle.Text = !string.IsNullOrEmpty(infos.Subtitle) ? infos.Subtitle : string.Empty;
             radioButtonFull.Checked = infos != null && infos.FullMode;
             radioButtonLight.Checked = infos != null && !infos.FullMode;
             textBoxLogo.Text = !string.IsNullOrEmpty(infos.LogoUrl) ? infos.LogoUrl : string.Empty;
             textBoxName.Text = !string.IsNullOrEmpty(infos.Name) ? infos.Name : Product.Name;
-            textBoxSubtitle.Text = !string.IsNullOrEmpty(infos.Subtitle) ? infos.Subtitle : string.Empty;
             textBoxBuyNowLink.Text = !string.IsNullOrEmpty(infos.BuyNowLink) ? infos.BuyNowLink : Product.UrlBuyNow;
             // Assigning BackColor raises textBoxColor_BackColorChanged, which copies the colour
             // back into infos.
@@ -296,6 +297,14 @@ namespace RemoteSupport
 
         private void buttonTryLink_Click(object sender, EventArgs e)
         {
+            OpenLink(textBoxBuyNowLink.Text);
+        }
+
+        /// <summary>
+        /// Opens a link in the user's default browser (also the update offer's download page).
+        /// </summary>
+        internal static void OpenLink(string link)
+        {
             ProcessStartInfo psi = null;
             bool isSystem;
             // A process running as SYSTEM has no user desktop browser, so the default browser is
@@ -318,7 +327,7 @@ namespace RemoteSupport
                         if (split <= 0) split = command.Length;
                         // A double quote in the link is escaped as %22 so it cannot end a quoted
                         // %1 argument early.
-                        var url = textBoxBuyNowLink.Text.Replace("\"", "%22");
+                        var url = link.Replace("\"", "%22");
                         psi = new ProcessStartInfo
                         {
                             FileName = command.Substring(0, split).Trim('"'),
@@ -336,7 +345,7 @@ namespace RemoteSupport
             {
                 psi = new ProcessStartInfo
                 {
-                    FileName = textBoxBuyNowLink.Text,
+                    FileName = link,
                     Verb = "open",
                 };
             }

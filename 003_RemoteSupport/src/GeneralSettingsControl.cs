@@ -115,7 +115,7 @@ namespace RemoteSupport
             BackColor = Color.White;
             Controls.Add(flowLayoutPanel);
             Name = "GeneralSettingsControl";
-            Size = new Size(420, 200);
+            Size = new Size(685, 281);
             flowLayoutPanel.ResumeLayout(false);
             flowLayoutPanel.PerformLayout();
             ResumeLayout(false);

@@ -26,8 +26,6 @@ namespace RemoteSupport
             previewMode = _previewMode;
             buttonSettings.Enabled = !previewMode;
 
-            contextMenuStrip.Show(buttonSettings.PointToScreen(new Point(buttonSettings.Width - contextMenuStrip.Width, buttonSettings.Height)));
-
             if (_previewMode)
             {
                 // In preview mode, closing never waits on a sharing session.

@@ -273,7 +273,8 @@ namespace RemoteSupport
 
             GlobalSettings.LastConnections = string.Join(",", new[] { partnerId }
                 .Concat(GlobalSettings.LastConnections.Split(',').Where(id => id.Length > 0 && id != partnerId)).Take(10));
-            textBoxPartnerId.AutoCompleteCustomSource.Add(partnerId);
+            if (!textBoxPartnerId.AutoCompleteCustomSource.Contains(partnerId))
+                textBoxPartnerId.AutoCompleteCustomSource.Add(partnerId);
             new ViewerForm(relay, partnerId, textBoxPartnerPassword.Text).Show();
         }
 

@@ -7,7 +7,6 @@ using log4net;
 using Newtonsoft.Json;
 using RemoteSupport.Helpers;
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Threading.Tasks;
@@ -53,7 +52,7 @@ namespace RemoteSupport
                 if (MessageBox.Show(Lang.Translate("V3", "UpdateAvailable").Replace("%PRODUCT%", Product.Name), Product.Name,
                     MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                 {
-                    Process.Start(Product.DownloadUrl);
+                    CustomizationControl.OpenLink(Product.DownloadUrl);
                     return 0;
                 }
             }

@@ -82,6 +82,11 @@ namespace RemoteSupport.Tests.Program
                 Assert.Null(ClickGenerate(control));
                 Assert.True(WaitFor(() => File.Exists(explorerLog) && File.ReadAllText(explorerLog).Length > 0));
                 Assert.Equal("/select," + exePath, File.ReadAllText(explorerLog).Trim());
+
+                // Opened again, the tab shows the generated customization, its subtitle included.
+                Find<Button>(form, "buttonGeneral").PerformClick();
+                Find<Button>(form, "buttonCustomization").PerformClick();
+                Assert.Equal("Call us", Find<TextBox>(Find<CustomizationControl>(form, "CustomizationControl"), "textBoxSubtitle").Text);
                 form.Close();
             }
             Directory.Delete("customization", true);

@@ -38,6 +38,8 @@ namespace RemoteSupport.Tests.Program
             using (var form = new LightClientForm())
             {
                 form.Show();
+                // The menu opens only from its button.
+                Assert.False(Field<ContextMenuStrip>(form, "contextMenuStrip").Visible);
                 // The sharer panel comes in once the sign-in ends.
                 var sharer = Find<SharerControl>(form, "SharerControl");
                 Label title = Find<Label>(form, "labelSettings");

@@ -99,6 +99,7 @@ namespace RemoteSupport.Tests.Program
                 lightClient.Show();
                 Assert.True(WaitFor(() => Find<Label>(lightClient, "labelConnectionStatus").Text == "Ready to connect"));
                 string id = Find<Label>(lightClient.sharerControl, "labelId").Text;
+                Common.Client.Settings.GlobalSettings.LastConnections = id;
                 using (var form = new MainForm(new CommandLineArguments(new[] { "/id", id, "/password", "wrong" }), false))
                 {
                     form.Show();
@@ -106,6 +107,12 @@ namespace RemoteSupport.Tests.Program
                     Assert.True(WaitFor(() => Find<Label>(viewer, "labelStatus").Text == Lang.Translate("V3", "InvalidPassword")));
                     Assert.False(lightClient.sharerControl.isSharerFormOpen());
                     Assert.StartsWith(id, Common.Client.Settings.GlobalSettings.LastConnections);
+                    Assert.Single(Find<TextBox>(form, "textBoxPartnerId").AutoCompleteCustomSource.Cast<string>(), suggestion => suggestion == id);
+
+                    // The refused session sends nothing, so no file is said to be sent.
+                    var sending = viewer.SendFileAsync("RemoteSupport-version.txt");
+                    Assert.True(WaitFor(() => sending.IsCompleted));
+                    Assert.DoesNotContain("RemoteSupport-version.txt", Find<TextBox>(viewer, "textBoxChat").Text);
                     viewer.Close();
                     form.Close();
                 }

@@ -194,7 +194,9 @@ namespace RemoteSupport.Forms
         internal async Task SendFileAsync(string filePath)
         {
             await Task.Run(() => networkManager.fileUploadHelper.SendFile(networkManager, filePath));
-            textBoxChat.AppendText(Lang.Translate("V1", "System") + ": " + Lang.Translate("V3", "FileSent").Replace("%FILENAME%", Path.GetFileName(filePath)) + Environment.NewLine);
+            // A session the relay ended or refused is disconnected, and its messages are dropped.
+            if (networkManager.Client != null)
+                textBoxChat.AppendText(Lang.Translate("V1", "System") + ": " + Lang.Translate("V3", "FileSent").Replace("%FILENAME%", Path.GetFileName(filePath)) + Environment.NewLine);
         }
 
         private async void buttonSendFile_Click(object sender, EventArgs e)
