@@ -111,7 +111,8 @@ int DeleteObject(HANDLE object)
  * drawn again a moment after the window is mapped or exposed (after mono has painted it), until
  * the window is destroyed. */
 typedef struct { int x, y, width, height; } GpRect;
-typedef struct { unsigned width, height; int stride, format; void *scan0; uintptr_t reserved; } GpBitmapData;
+/* libgdiplus fills a larger structure than these first fields (palette, properties, resolution, ...). */
+typedef struct { unsigned width, height; int stride, format; void *scan0; uintptr_t reserved; char rest[128]; } GpBitmapData;
 typedef struct { int type; unsigned long serial; int send_event; void *display; HANDLE window; long pad[20]; } XAnyEvent;
 #define ImageLockModeRead 1
 #define PixelFormat32bppARGB 0x26200A
@@ -219,20 +220,21 @@ int UpdateLayeredWindow(HANDLE hwnd, HANDLE hdcDst, void *pptDst, void *psize, H
 	if (!width || !height || lockBits(*source, &rect, ImageLockModeRead, PixelFormat32bppARGB, &data) != 0) return 1;
 	pthread_mutex_lock(&display_lock);
 	if (!display) display = openDisplay(NULL);
-	Layered *window = find_layered(hwnd);
+	Layered *window = find_layered(hwnd), once = { hwnd };
 	if (!window && (window = find_layered(0)) != NULL) {
 		window->hwnd = hwnd;
 		if (display) selectInput(display, hwnd, ExposureMask | StructureNotifyMask);
-	}
-	if (window) {
-		window->pixels = realloc(window->pixels, (size_t)width * height * 4);
-		window->width = width;
-		window->height = height;
-		for (unsigned row = 0; row < height; row++)
-			memcpy(window->pixels + (size_t)row * width * 4, (char *)data.scan0 + (size_t)row * data.stride, (size_t)width * 4);
 		if (!watcher) pthread_create(&watcher, NULL, watch_layered, NULL);
-		if (display) draw_layered(window);
 	}
+	/* With more windows than are kept, this one is drawn now only. */
+	if (!window) window = &once;
+	window->pixels = realloc(window->pixels, (size_t)width * height * 4);
+	window->width = width;
+	window->height = height;
+	for (unsigned row = 0; row < height; row++)
+		memcpy(window->pixels + (size_t)row * width * 4, (char *)data.scan0 + (size_t)row * data.stride, (size_t)width * 4);
+	if (display) draw_layered(window);
+	free(once.pixels);
 	pthread_mutex_unlock(&display_lock);
 	unlockBits(*source, &data);
 	return 1;
