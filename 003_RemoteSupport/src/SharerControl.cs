@@ -39,6 +39,8 @@ namespace RemoteSupport
         private string subtitle;
         private KeyValuePair<string, string> status = new KeyValuePair<string, string>("V3", "Connecting");
         private Image statusImage = Properties.Resources.orange_circle;
+        // The relay's refusal of this sharer; its reason is shown in place of the status.
+        private CannotConnectMessage refusal;
 
         private System.ComponentModel.IContainer components;
         private TableLayoutPanel tableLayoutPanel;
@@ -251,8 +253,8 @@ namespace RemoteSupport
             if (label == null)
                 return;
 
-            label.Tag = status;
-            label.Text = Lang.Translate(status.Key, status.Value);
+            label.Tag = refusal == null ? (object)status : null;
+            label.Text = refusal?.GetTextReason() ?? Lang.Translate(status.Key, status.Value);
             pictureBox.Image = statusImage;
         }
 
@@ -298,6 +300,17 @@ namespace RemoteSupport
                 && (sendCommandMessage.Command == CommandName.BlockInput || sendCommandMessage.Command == CommandName.UnblockInput))
             {
                 BeginInvoke(new Action(() => sharerForm?.ShowBlockInput(sendCommandMessage.Command == CommandName.BlockInput)));
+            }
+            else if (message is CannotConnectMessage cannotConnectMessage)
+            {
+                // The refused connection is dropped and not retried.
+                BeginInvoke(new Action(() =>
+                {
+                    refusal = cannotConnectMessage;
+                    networkManager.Disconnect();
+                    timerConnectionState.Stop();
+                    SetStatus("CannotConnectToServer", Properties.Resources.red_circle);
+                }));
             }
             else
             {

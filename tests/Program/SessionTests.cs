@@ -154,6 +154,29 @@ namespace RemoteSupport.Tests.Program
         }
 
         [Fact]
+        public void SecondSharerPanelForAComputerAlreadySharingShowsTheRelaysReasonAndTheFirstStillShares()
+        {
+            using (MainForm form = ShowReadyMainForm())
+            using (var second = new LightClientForm())
+            {
+                second.Show();
+                Label status = Find<Label>(second, "labelConnectionStatus");
+                string reason = new CannotConnectMessage(CannotConnectReason.SharerAlreadyExist).GetTextReason();
+                Assert.True(WaitFor(() => status.Text == reason), status.Text);
+                // The connection-state timer ticks every second and leaves the reason in place.
+                Assert.False(WaitFor(() => status.Text != reason, 3));
+
+                using (var viewer = new Party(ConnectionInfo.ConnectionRole.Viewer, Find<Label>(form.sharerControl, "labelId").Text, "Val", SharerCredentials.MyPassword))
+                {
+                    OpenForm<SharerForm>();
+                    Assert.False(second.sharerControl.isSharerFormOpen());
+                }
+                second.Close();
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void ClosingTheLightClientDuringASessionWaitsUntilTheSharerFormIsClosed()
         {
             using (var form = new LightClientForm())
