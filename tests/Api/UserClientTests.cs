@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using CentralizedAPI.Requests;
 using CentralizedAPI.Responses;
@@ -52,6 +55,28 @@ namespace RemoteSupport.Tests.Api
             Assert.True(await UserClient.ChangeUserInfoAsync(UserClient.userInfo));
             await UserClient.RefreshUserInfoAsync();
             Assert.Equal("Front desk", UserClient.userInfo.DisplayName);
+
+            // A server error is not taken for user info: waiters are not released.
+            var client = typeof(UserClient).GetField("client", BindingFlags.NonPublic | BindingFlags.Static);
+            object server = client.GetValue(null);
+            client.SetValue(null, new HttpClient(new ServerError()));
+            try
+            {
+                await UserClient.RefreshUserInfoAsync();
+                Assert.False(UserClient.WaitForUserInfo(0));
+                Assert.Equal("Front desk", UserClient.userInfo.DisplayName);
+            }
+            finally
+            {
+                client.SetValue(null, server);
+            }
+            await UserClient.RefreshUserInfoAsync();
+        }
+
+        private sealed class ServerError : HttpMessageHandler
+        {
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
+                Task.FromResult(new HttpResponseMessage(HttpStatusCode.InternalServerError) { Content = new StringContent("{\"title\":\"Server error\"}") });
         }
 
         [Fact]
@@ -68,6 +93,12 @@ namespace RemoteSupport.Tests.Api
             UserClient.userInfo.DisplayName = "Ann B.";
             Assert.True(await UserClient.ChangeUserInfoAsync(UserClient.userInfo));
             Assert.Equal("Ann B.", UserClient.userInfo.DisplayName);
+
+            // The recursive delete keeps its flag on the administration route.
+            var parent = await UserClient.AddOrEditUserComputerFolder(new UserComputerFolderResponse() { Name = "Office" });
+            await UserClient.AddOrEditUserComputerFolder(new UserComputerFolderResponse() { Name = "Desks", ParentId = parent.Id });
+            Assert.Null(await UserClient.DeleteUserComputerFolder(parent.Id, true));
+            Assert.DoesNotContain((await UserClient.GetUserComputersAsync()).UserComputerFolders, f => f.Id == parent.Id);
             await StandIn.SignInMachine();
         }
 
@@ -173,6 +204,8 @@ namespace RemoteSupport.Tests.Api
                 Assert.True(Product.IsUpdateNeeded());
                 File.WriteAllText("RemoteSupport-version.txt", latest);
                 Assert.False(Product.IsUpdateNeeded());
+                // Started from another folder, the program reads the version file beside it.
+                Assert.Equal(latest, Library.WorkingDirectory.InNewAppDomain(Path.GetTempPath(), () => AppDomain.CurrentDomain.SetData("result", Product.CurrentVersion)));
             }
             finally
             {

@@ -52,8 +52,10 @@ namespace RemoteSupport.Tests.Library
             new RerunAsAdminMessage("admin", "secret", Guid.NewGuid(), true, RerunAsAdminMessage.Statuses.Success),
             new UnattendedIncomingSessionMessage(),
             new UnattendedCommandEventMessage(Guid.NewGuid().ToString(), "c1", TextType.StandardOutput, "dir", "C:\\", 5),
+            new UnattendedCommandEventMessage(Guid.NewGuid().ToString(), "c1", TextType.StandardOutput, new string('o', 70000), "C:\\", 5), // text past 16 bits
             new MemoryDumpMessage("key"),
             new MemoryDumpResponseMessage("dump"),
+            new MemoryDumpResponseMessage(new string('d', 70000)), // dump past 16 bits
         }.Select(m => new object[] { m });
 
         [Theory]
@@ -68,6 +70,7 @@ namespace RemoteSupport.Tests.Library
             Assert.Equal(raw.Length, bytesRead);
             Assert.True(GenericMessage.TryParse(read, null, bytesRead, out GenericMessage received));
             Assert.IsType(sent.GetType(), received);
+            Assert.Equal(GenericMessage.ParseMessageType(raw), received.Type);
             Assert.Equal(raw, received.GetRawMessage());
         }
 

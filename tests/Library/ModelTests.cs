@@ -12,6 +12,9 @@ using Common.Client.Interfaces;
 using Common.Client.Messages;
 using Common.Client.Models;
 using Common.Client.Settings;
+using log4net;
+using log4net.Appender;
+using log4net.Config;
 using Xunit;
 using static Common.Client.Messages.VideoQualityMessage;
 using Role = Common.Client.Models.ConnectionInfo.ConnectionRole;
@@ -96,10 +99,23 @@ namespace RemoteSupport.Tests.Library
         }
 
         [Fact]
-        public void OnlyAnUnattendedSharerLinkIsAccepted()
+        public void OnlyAnUnattendedSharerLinkIsAcceptedAndPasswordsAreNeitherLoggedNorShown()
         {
             Assert.Equal(Role.UnattendedSharer, new CommandLineArguments(new[] { "remotesupport://h/share-unattended/R" }).Info.Role);
-            Assert.Throws<ApplicationException>(() => new CommandLineArguments(new[] { "remotesupport://h/view/R" }));
+
+            var logged = new MemoryAppender();
+            BasicConfigurator.Configure(logged);
+            try
+            {
+                var error = Assert.Throws<ApplicationException>(() => new CommandLineArguments(new[] { "remotesupport://h/view/R", "/password", "Pa55-Secret" }));
+                Assert.DoesNotContain("Pa55-Secret", error.Message);
+                Assert.NotEmpty(logged.GetEvents());
+                Assert.DoesNotContain(logged.GetEvents(), e => e.RenderedMessage.Contains("Pa55-Secret"));
+            }
+            finally
+            {
+                LogManager.GetRepository().ResetConfiguration();
+            }
         }
     }
 
@@ -183,10 +199,30 @@ namespace RemoteSupport.Tests.Library
         [InlineData("[S]\nK={Environment | PATH}\n", true)]
         [InlineData("[S]\nK={Registry | x}\n", false)]
         [InlineData("no ini here\n", false)]
+        [InlineData("[S]\nK=50%}\n", true)]  // a '}' that closes no param is text
         public void TemplateFormatIsValidated(string template, bool expected)
         {
             Assert.Equal(expected, SharerInfoParamParser.IsValidFormat(template, out string error));
             Assert.Equal(expected, error == "");
+        }
+
+        [Fact]
+        public void TemplateIsValidatedWhereTheWorkingFolderCannotBeWritten()
+        {
+            string folder = Directory.GetCurrentDirectory();
+            string gone = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(gone);
+            try
+            {
+                Directory.SetCurrentDirectory(gone);
+                Directory.Delete(gone);
+
+                Assert.True(SharerInfoParamParser.IsValidFormat("[S]\nK=v\n", out string error), error);
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(folder);
+            }
         }
     }
 

@@ -68,6 +68,27 @@ namespace RemoteSupport.Tests.Library
             }
         }
 
+        /// <summary>
+        /// Runs an action in a new AppDomain (so static state is built anew) with another working
+        /// folder, and returns what it stored as "result" there.
+        /// </summary>
+        public static object InNewAppDomain(string workingFolder, CrossAppDomainDelegate action)
+        {
+            string folder = Directory.GetCurrentDirectory();
+            AppDomain domain = AppDomain.CreateDomain("Started elsewhere", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                Directory.SetCurrentDirectory(workingFolder);
+                domain.DoCallBack(action);
+                return domain.GetData("result");
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(folder);
+                AppDomain.Unload(domain);
+            }
+        }
+
         public static void ResetLangCaches()
         {
             foreach (var name in new[] { "_langs", "_defaultData", "_langData" })
@@ -106,6 +127,20 @@ namespace RemoteSupport.Tests.Library
             GlobalSettings.Unattended.Password = stored;
 
             Assert.Equal(expected, GlobalSettings.Unattended.ValidatePassword(given));
+        }
+
+        [Fact]
+        public void AFileThatCannotBeReadAtTheFirstUseIsNotWrittenOver()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string file = Path.Combine(folder, GlobalSettings.FilePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "this line is not ini\n", Encoding.Unicode);
+
+            Assert.Equal("", WorkingDirectory.InNewAppDomain(folder, () => AppDomain.CurrentDomain.SetData("result", GlobalSettings.MachineId)));
+
+            Assert.Equal("this line is not ini\n", File.ReadAllText(file, Encoding.Unicode));
+            Directory.Delete(folder, true);
         }
 
         [Theory]

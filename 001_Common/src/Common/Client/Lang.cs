@@ -26,7 +26,8 @@ namespace Common.Client {
 		public static Dictionary<string, Lang> AvailableLangs {
 			get {
 				if (_langs == null) {
-					_langs = new Dictionary<string, Lang>();
+					// Codes match whatever their case: "fr-ca" from a file name is the culture "fr-CA".
+					_langs = new Dictionary<string, Lang>(StringComparer.OrdinalIgnoreCase);
 					if (Directory.Exists("langs")) {
 						foreach (var file in Directory.GetFiles("langs", "lang.*.ini")) {
 							try {
@@ -94,7 +95,8 @@ namespace Common.Client {
 			if (!AvailableLangs.ContainsKey(lang)) {
 				lang = _getDefaultLang();
 			}
-			return lang;
+			// The code as the file names it, so that its file is found.
+			return AvailableLangs.TryGetValue(lang, out Lang found) ? found.Code : lang;
 		}
 
 		private static string _getDefaultLang() {

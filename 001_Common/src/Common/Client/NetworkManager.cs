@@ -174,7 +174,8 @@ namespace Common.Client {
 			// Serialises writes so raw messages from several threads never interleave on the
 			// stream.
 			lock (lockSend) {
-				if (Stream.CanWrite) {
+				// Disconnect may clear the stream meanwhile, from the reconnect timer's thread.
+				if (Stream?.CanWrite == true) {
 					try {
 						var rawMessage = message.GetRawMessage();
 						Stream.Write(rawMessage);

@@ -32,7 +32,7 @@ namespace Common.Client {
 		}
 
 		private static readonly ILog log = LogManager.GetLogger("Product");
-		private static readonly string RemoteSupportVersionTextFilePath = Path.Combine(Environment.CurrentDirectory, "RemoteSupport-version.txt");
+		private static readonly string RemoteSupportVersionTextFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RemoteSupport-version.txt");
 
 		private static readonly string DownloadsHost = System.Configuration.ConfigurationManager.AppSettings["Product.DownloadsHost"] ?? "downloads.vendor.example";
 

@@ -508,8 +508,8 @@ namespace Common.Client
 
                 // A 401 on the first call means the machine has no signature key yet. The code
                 // logs in as the machine user, which stores a new key and GUID, then repeats the
-                // same request once. A second 401 is not retried; its body is deserialized like
-                // any other response.
+                // same request once. A second 401 is not retried: like any other error status, it
+                // ends in the catch below with the loaded event still reset.
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     // First execution: machine user not yet logged in to centralized management
@@ -523,6 +523,7 @@ namespace Common.Client
                     }
                     response = await client.SendAsync(CreateSignedMessage(HttpMethod.Get, uri, null));
                 }
+                response.EnsureSuccessStatusCode();
 
                 string userInfoContent = await response.Content.ReadAsStringAsync();
                 userInfo = JsonConvert.DeserializeObject<ClientUserInfoResponse>(userInfoContent);
@@ -800,7 +801,7 @@ namespace Common.Client
                 var uri = $"{Api.BaseUrl}/usercomputerfolder/{userComputerFolderId}?deleterecursively={deleteRecursively}";
                 if (IsAdministrationMode)
                 {
-                    uri = $"{Api.BaseUrl}/usercomputerfolder/v2/{userComputerFolderId}";
+                    uri = $"{Api.BaseUrl}/usercomputerfolder/v2/{userComputerFolderId}?deleterecursively={deleteRecursively}";
                 }
                 var response = await client.SendAsync(CreateSignedMessage(HttpMethod.Delete, uri, null));
 

@@ -39,9 +39,7 @@ namespace Common.Client.Messages
         {
             get
             {
-                // Reports SharerConnection although the frame is written with type
-                // GetRoomUsernames. Code that branches on Type will see the former.
-                return MessageType.SharerConnection;
+                return MessageType.GetRoomUsernames;
             }
         }
 

@@ -40,7 +40,7 @@ namespace Common.Client.Messages
             Buffer.BlockCopy(BitConverter.GetBytes(messageLength), 0, buffer, 2, 4);
 
             // The length field holds only 16 bits, so a dump over 65535 UTF-8 bytes gets a wrapped
-            // length and the receiver reads a truncated string.
+            // length; the receiver takes the dump's length from the total length instead.
             buffer[6] = (byte)(dumpBytes.Length / 256);
             buffer[7] = (byte)(dumpBytes.Length % 256);
 
@@ -51,7 +51,7 @@ namespace Common.Client.Messages
 
         public static GenericMessage GetMessage(byte[] message)
         {
-            int dumpLength = message[6] * 256 + message[7];
+            int dumpLength = ParseMessageLength(message) - 8;
 
             return new MemoryDumpResponseMessage(System.Text.Encoding.UTF8.GetString(message, 8, dumpLength));
         }

@@ -98,7 +98,9 @@ namespace Common.Client.Messages
             var clientSize = (message[9] * 256) + message[10];
             var clientIdString = clientSize > 0 ? System.Text.Encoding.UTF8.GetString(message, 35, clientSize) : string.Empty;
 
-            var textSize = (message[11] * 256) + message[12];
+            // The text's own 16-bit length wraps for long output, so it is what the total length
+            // leaves beside the header, the client ID and the working directory.
+            var textSize = ParseMessageLength(message) - 35 - clientSize - ((message[13] * 256) + message[14]);
             var textString = textSize > 0 ? System.Text.Encoding.UTF8.GetString(message, 35 + clientSize, textSize) : string.Empty;
 
             var workingDirectorySize = (message[13] * 256) + message[14];

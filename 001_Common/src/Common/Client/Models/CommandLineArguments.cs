@@ -51,7 +51,7 @@ namespace Common.Client.Models
                 {
                     if (!ConnectionInfo.ConnectionRole.UnattendedSharer.Equals(Info.Role))
                     {
-                        throw new ApplicationException("Arguments used are invalid: " + String.Join(" ", args));
+                        throw new ApplicationException("Arguments used are invalid: " + args[i]);
                     }
                     continue;
                 }

@@ -164,7 +164,9 @@ namespace Common.Client.Models
             info = new ConnectionInfo();
             try
             {
-                log.Debug("Arguments provided: " + String.Join(" ", args));
+                // Only the count: the switches after the link may carry passwords. The link itself
+                // is logged below.
+                log.Debug("Number of arguments provided: " + args.Length);
                 if (args.Length == 0)
                 {
                     log.Debug("No program argument provided.");

@@ -18,7 +18,7 @@ namespace Common.Client.Models
         private static readonly ILog log = LogManager.GetLogger("SharerInfoParser");
 
         public List<SharerInfoSection> sharerInfoSections;
-        public string fileName = Path.GetRandomFileName();
+        public string fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
         /// <summary>
         /// Null or empty input leaves sharerInfoSections null. Any error is logged and keeps
@@ -33,7 +33,7 @@ namespace Common.Client.Models
                 sharerInfoSections = new List<SharerInfoSection>();
 
                 // The parser reads from disk, so the text goes through a randomly named file in
-                // the working directory. It is written and read as UTF-16 and removed in finally.
+                // the temporary folder. It is written and read as UTF-16 and removed in finally.
                 File.WriteAllText(fileName, sharerInfo, Encoding.Unicode);
 
                 var parser = new FileIniDataParser();

@@ -191,8 +191,7 @@ namespace Common.Client.Models
 
         /// <summary>
         /// Returns the leftmost deepest brace group, braces included, or empty when there is none.
-        /// Example: "a{b{c}}{d}" gives "{c}". An unmatched '}' throws from Stack.Pop, and an
-        /// unmatched '{' is ignored.
+        /// Example: "a{b{c}}{d}" gives "{c}". An unmatched '}' or '{' is ignored.
         /// </summary>
         public static string GetMostNestedSpecialParam(string value)
         {
@@ -210,7 +209,7 @@ namespace Common.Client.Models
                 {
                     stack.Push(i);
                 }
-                if (chars[i] == '}')
+                if (chars[i] == '}' && stack.Count > 0)
                 {
                     var curlyParamStartIndex = stack.Pop();
                     // At a closing brace the depth still counts this group's own '{'. The strict
@@ -245,8 +244,8 @@ namespace Common.Client.Models
             return false;
             }
 
-            // Randomly named file in the working directory, removed in finally.
-            tempFile = Path.GetRandomFileName();
+            // Randomly named file in the temporary folder, removed in finally.
+            tempFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             try
             {
                 File.WriteAllText(tempFile, rawSharerInfoTemplate, Encoding.Unicode);

@@ -24,25 +24,25 @@ namespace Common.Client.Settings
 
         /// <summary>
         /// Runs once on first use. The file is read first so an existing MachineId survives, and
-        /// only a missing or empty one is replaced by a new 64-character value that is saved at
-        /// once.
+        /// only a missing or empty one in a file that could be read is replaced by a new
+        /// 64-character value that is saved at once.
         /// </summary>
         static GlobalSettings()
         {
-            GlobalSettings.Reload();
+            bool isLoaded = GlobalSettings.Reload();
 
             // MachineId is the key input for the unattended password, so changing it later leaves
-            // any stored password unreadable.
-            if (String.IsNullOrEmpty(MachineId))
+            // any stored password unreadable; a file that could not be read is not written over.
+            if (isLoaded && String.IsNullOrEmpty(MachineId))
                 MachineId = Password.Generate(64);
         }
 
         /// <summary>
         /// Rebuilds the settings as defaults overlaid by the file under a file lock, so keys
         /// missing from the file keep their default values. Any failure is logged and swallowed,
-        /// and Data may then be left at defaults or unchanged.
+        /// and Data may then be left at defaults or unchanged; false tells such a failure.
         /// </summary>
-        public static void Reload()
+        public static bool Reload()
         {
             try
             {
@@ -79,12 +79,14 @@ namespace Common.Client.Settings
                         throw;
                     }
                 });
+                return true;
             }
             catch (Exception e)
             {
                 // Exceptions rethrown inside the lock end here, so a corrupt file never stops the
                 // static constructor.
                 log.Error("An error occurred while reloading global settings", e);
+                return false;
             }
         }
 
