@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using CentralizedAPI.Responses;
 
 using Common.Client;
 using RemoteSupport.Interfaces;
@@ -64,10 +65,12 @@ namespace RemoteSupport
             // Blank or whitespace-only names are ignored and the panel stays open.
             if (!string.IsNullOrWhiteSpace(textBoxDisplayName.Text))
             {
-                UserClient.userInfo.DisplayName = textBoxDisplayName.Text;
+                // Without user info yet, the name goes in a new one; the answer becomes the user info.
+                ClientUserInfoResponse userInfo = UserClient.userInfo ?? new ClientUserInfoResponse();
+                userInfo.DisplayName = textBoxDisplayName.Text;
                 // The task is not awaited, so the panel returns home without waiting for the
                 // change to finish.
-                UserClient.ChangeUserInfoAsync(UserClient.userInfo);
+                UserClient.ChangeUserInfoAsync(userInfo);
                 ((MainForm)ParentForm).DisplayHomeControl();
             }
         }

@@ -45,8 +45,9 @@ namespace RemoteSupport
                 buttonTryLink.Visible = true;
             }
 
-            // This restores the customization saved by the last generation, if that file exists.
-            infos = (File.Exists(ExeCustomPayload.TempCustomInfosFilePath)) ? JsonConvert.DeserializeObject<CustomizationInfo>(File.ReadAllText(ExeCustomPayload.TempCustomInfosFilePath)) : new CustomizationInfo();
+            // This restores the customization saved by the last generation, if that file exists
+            // and holds one (an empty file reads as null).
+            infos = (File.Exists(ExeCustomPayload.TempCustomInfosFilePath)) ? JsonConvert.DeserializeObject<CustomizationInfo>(File.ReadAllText(ExeCustomPayload.TempCustomInfosFilePath)) ?? new CustomizationInfo() : new CustomizationInfo();
             // Set before the mode, whose handler copies the subtitle box into infos.
             textBoxSubtitle.Text = !string.IsNullOrEmpty(infos.Subtitle) ? infos.Subtitle : string.Empty;
             radioButtonFull.Checked = infos != null && infos.FullMode;
@@ -335,6 +336,8 @@ namespace RemoteSupport
                             Verb = "open",
                             UseShellExecute = true
                         };
+                        // Started while impersonating, so the browser runs as the user.
+                        Process.Start(psi);
                     }
                 }, -1);
             }
@@ -348,9 +351,8 @@ namespace RemoteSupport
                     FileName = link,
                     Verb = "open",
                 };
+                Process.Start(psi);
             }
-
-            Process.Start(psi);
         }
 
         private void buttonGenerate_Click(object sender, EventArgs e)

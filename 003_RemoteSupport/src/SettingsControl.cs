@@ -128,6 +128,11 @@ namespace RemoteSupport
                 this.tableLayoutPanelMain.Controls.Remove(current);
                 this.tableLayoutPanelMain.Controls.Add(control, 2, 0);
             }
+            else
+            {
+                // The panel built for the click is not shown.
+                control.Dispose();
+            }
         }
 
         private void HighlightMenu()

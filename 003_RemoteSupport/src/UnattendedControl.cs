@@ -108,26 +108,39 @@ namespace RemoteSupport
                 // stored only after a confirmed update. Task.Run keeps the awaited call off the UI
                 // synchronization context while this thread waits.
                 bool isOperationSuccess = Task.Run(() => UserClient.UpdateCurrentComputerWolEnabledAsync(this.checkBoxWakeOnLanEnabled.Checked)).Result;
-                // On failure the stored setting keeps its old value.
+                // On failure the stored setting keeps its old value, and the box shows it again.
                 if (!isOperationSuccess)
                 {
                     MessageBox.Show(this, Lang.Translate("V3", "UpdateWolInfoFailedDescription"), Lang.Translate("V1", "Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    ShowStoredWakeOnLan();
                     return;
                 }
                 GlobalSettings.Unattended.IsWakeOnLanEnabled = this.checkBoxWakeOnLanEnabled.Checked;
             }
             catch (Exception ex)
             {
+                // An error reaches the user as a failed update, not out of the event handler.
                 log.Error($"Failed to update IsWakeOnLanEnabled field for this computer", ex);
-                throw ex;
+                MessageBox.Show(this, Lang.Translate("V3", "UpdateWolInfoFailedDescription"), Lang.Translate("V1", "Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                ShowStoredWakeOnLan();
             }
 
         }
 
+        /// <summary>
+        /// The box shows the stored value again, without sending it to the server.
+        /// </summary>
+        private void ShowStoredWakeOnLan()
+        {
+            checkBoxWakeOnLanEnabled.CheckedChanged -= this.checkBoxWakeOnLanEnabled_CheckedChanged;
+            this.checkBoxWakeOnLanEnabled.Checked = GlobalSettings.Unattended.IsWakeOnLanEnabled;
+            checkBoxWakeOnLanEnabled.CheckedChanged += this.checkBoxWakeOnLanEnabled_CheckedChanged;
+        }
+
         private void pictureBoxWolInfo_Click(object sender, EventArgs e)
         {
-            var helpForm = new Forms.WakeOnLanHelpForm();
-            helpForm.ShowDialog();
+            using (var helpForm = new Forms.WakeOnLanHelpForm())
+                helpForm.ShowDialog();
         }
     }
 }

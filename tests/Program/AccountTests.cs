@@ -188,6 +188,14 @@ namespace RemoteSupport.Tests.Program
                 Run(UserClient.RefreshUserInfoAsync);
                 return UserClient.userInfo.DisplayName == name;
             }));
+
+            // Without user info (not loaded yet), the name is saved all the same.
+            Menu("toolStripMenuItemEdit");
+            UserClient.userInfo = null;
+            Type("textBoxDisplayName", name + " 2");
+            Click("buttonSave");
+            Assert.True(Home);
+            Assert.True(WaitFor(() => UserClient.userInfo?.DisplayName == name + " 2"));
         }
 
         /// <summary>

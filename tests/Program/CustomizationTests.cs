@@ -48,6 +48,9 @@ namespace RemoteSupport.Tests.Program
         [Fact]
         public void ColourLogoAndNameReachThePreviewWhichFollowsTheForm()
         {
+            // An empty saved customization reads as none.
+            Directory.CreateDirectory("customization");
+            File.WriteAllText(Path.Combine("customization", "CustomizationInfo.json"), "");
             using (var form = new MainForm(new CommandLineArguments(new string[0]), false))
             {
                 CustomizationControl control = OpenCustomization(form);

@@ -58,12 +58,14 @@ namespace RemoteSupport.Controls
                 {
                     log.Error("Failed to retrieve signature key.");
                     DisplayError("Failed to find signature key. Please contact support.");
+                    return;
                 }
                 signatureGuid = GlobalSettings.SignatureGuid;
                 if (signatureGuid.Equals(Guid.Empty))
                 {
                     log.Error("Failed to retrieve signature identifier.");
                     DisplayError("Failed to find signature identifier. Please contact support.");
+                    return;
                 }
                 FindForm().FormClosing += AdministrationForm_FormClosing;
                 Login();

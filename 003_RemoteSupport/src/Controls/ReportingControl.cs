@@ -71,12 +71,15 @@ namespace RemoteSupport.Controls
 
         /// <summary>
         /// Runs from the constructor. The two reports are fetched one after the other, and the
-        /// labels are set after both awaits, back on the UI thread.
+        /// labels are set after both awaits, back on the UI thread; a report that could not be had
+        /// leaves them as they are.
         /// </summary>
         internal async void RefreshOverview()
         {
             var sevenDaysSupUp = await UserClient.GetSumUpReport("last7days", null, null);
             var thirtyDaysSupUp = await UserClient.GetSumUpReport("last30days", null, null);
+            if (sevenDaysSupUp == null || thirtyDaysSupUp == null)
+                return;
             // Minutes are rounded to one decimal, then shown in the culture's "g" format, which
             // adds a day part past 24 hours. In en-US, 90.26 min shows "1:30:18" and 1500 min
             // shows "1:1:00:00".

@@ -80,7 +80,8 @@ namespace RemoteSupport.Forms
 								 + Lang.Translate("V3", "DataDownloaded") + ": " + ConvertHelper.ConvertNbBytesIntoReadableString(UploadDownloadInfo.NbBytesDownloaded) + Environment.NewLine
 								 + Lang.Translate("V3", "DataUploaded") + ": " + ConvertHelper.ConvertNbBytesIntoReadableString(UploadDownloadInfo.NbBytesUploaded);
 
-				graphics.DrawString(hudText, new Font(Font.FontFamily, 18, FontStyle.Bold), Brushes.Green, ClientRectangle, StringFormat.GenericDefault);
+				using (Font hudFont = new Font(Font.FontFamily, 18, FontStyle.Bold))
+					graphics.DrawString(hudText, hudFont, Brushes.Green, ClientRectangle, StringFormat.GenericDefault);
 
 				SelectBitmap(image, 150);
 			}
