@@ -38,7 +38,7 @@ namespace Common.Client.Windows.Helpers
 
         public static bool StopSystemService()
         {
-            Process process = Process.Start(new ProcessStartInfo()
+            using Process process = Process.Start(new ProcessStartInfo()
             {
                 FileName = "net",
                 Arguments = "stop \"RemoteSupportSystem-Service\"",
@@ -87,14 +87,14 @@ namespace Common.Client.Windows.Helpers
 
             // A failed create does not stop the attempt to start, because the service may already
             // be registered from an earlier run.
-            Process process = Process.Start(createProcess);
+            using Process process = Process.Start(createProcess);
             process.WaitForExit();
             if (process.ExitCode != 0)
             {
                 log.Error("Cannot create system service: exit code " + process.ExitCode);
             }
 
-            Process process1 = Process.Start(startProcess);
+            using Process process1 = Process.Start(startProcess);
             process1.WaitForExit();
             if (process1.ExitCode != 0)
             {
