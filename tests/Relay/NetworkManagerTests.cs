@@ -24,6 +24,8 @@ namespace RemoteSupport.Tests.Relay
             {
                 viewer.WaitForJoin("Val");
                 sharer.WaitFor<GetRoomUsernamesMessage>(m => m.RoomUsernames.SequenceEqual(new[] { "Sam", "Val" }));
+                // Besides the list the relay sends at the join, the viewer gets the one it asked for.
+                Assert.True(SpinWait.SpinUntil(() => viewer.Messages.OfType<GetRoomUsernamesMessage>().Count() >= 2, 5000));
                 Assert.Contains(Lang.Translate("V1", "ConnectedToRelayServer"), viewer.Chats.First());
 
                 viewer.Network.SendMessage(new ChatMessage("Val", "hello"));
