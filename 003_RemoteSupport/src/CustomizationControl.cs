@@ -47,7 +47,7 @@ namespace RemoteSupport
 
             // This restores the customization saved by the last generation, if that file exists
             // and holds one (an empty file reads as null).
-            infos = (File.Exists(ExeCustomPayload.TempCustomInfosFilePath)) ? JsonConvert.DeserializeObject<CustomizationInfo>(File.ReadAllText(ExeCustomPayload.TempCustomInfosFilePath)) ?? new CustomizationInfo() : new CustomizationInfo();
+            infos = ((File.Exists(ExeCustomPayload.TempCustomInfosFilePath)) ? JsonConvert.DeserializeObject<CustomizationInfo>(File.ReadAllText(ExeCustomPayload.TempCustomInfosFilePath)) : null) ?? new CustomizationInfo();
             // Set before the mode, whose handler copies the subtitle box into infos.
             textBoxSubtitle.Text = !string.IsNullOrEmpty(infos.Subtitle) ? infos.Subtitle : string.Empty;
             radioButtonFull.Checked = infos != null && infos.FullMode;

@@ -18,11 +18,9 @@ namespace RemoteSupport
         public UnattendedControl()
         {
             InitializeComponent();
-            // Detach the handler while loading the saved value, so that building the control does
-            // not send a Wake-on-LAN update to the server.
-            checkBoxWakeOnLanEnabled.CheckedChanged -= this.checkBoxWakeOnLanEnabled_CheckedChanged;
-            this.checkBoxWakeOnLanEnabled.Checked = GlobalSettings.Unattended.IsWakeOnLanEnabled;
-            checkBoxWakeOnLanEnabled.CheckedChanged += this.checkBoxWakeOnLanEnabled_CheckedChanged;
+            // The saved value is loaded with the handler detached, so that building the control
+            // does not send a Wake-on-LAN update to the server.
+            ShowStoredWakeOnLan();
             // Wake-on-LAN can only be changed while unattended access is on; buttonEnable_Click
             // keeps this in step.
             this.checkBoxWakeOnLanEnabled.Enabled = GlobalSettings.Unattended.Enable;
